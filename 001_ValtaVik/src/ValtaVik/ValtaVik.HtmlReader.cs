@@ -1,0 +1,44 @@
+using System;
+using System.Web;
+using ValtaVik;
+using Microsoft.Win32;
+using System.IO;
+using System.Xml;
+using System.Web.Configuration;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.SessionState;
+using System.Linq;
+using System.Net.Mail;
+using System.Net.Mime;
+using CRM;
+
+namespace ValtaVik {	
+	public class HtmlReader : SgmlReader {
+		public bool AllowNodePrefix = false;
+		
+		public HtmlReader(TextReader reader) {                                
+			InputStream = reader;
+			DocType     = "HTML";
+		}
+		
+		public HtmlReader(string content) {                                
+			InputStream = new StringReader(content);
+			DocType     = "HTML";
+		}
+		
+		/// <summary>
+		///		Read the next node from the stream.
+		/// </summary>
+		public override bool Read() {
+			bool result = base.Read();
+			if (result) {
+				if (NodeType == XmlNodeType.Element && !AllowNodePrefix) {
+					if (Name.IndexOf(':') > 0) Skip();
+				}
+			}
+			return result;
+		}
+	}
+}
