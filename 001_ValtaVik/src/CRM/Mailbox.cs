@@ -685,7 +685,7 @@ namespace CRM
 
 			if (messageTemplateFile != null && messageTemplateFile != "")
 			{
-				CrmMessageTemplate.messageTemplate mt = new ValtaVik.CrmMessageTemplate.messageTemplate();
+				ValtaVik.CrmMessageTemplate.messageTemplate mt = new ValtaVik.CrmMessageTemplate.messageTemplate();
 				SiteData site = null;
 				LanguageData language = null;
 				Core.Initialize(ref site, ref language);

@@ -13,6 +13,7 @@ using System.Linq;
 using System.Net.Mail;
 using System.Net.Mime;
 using CRM;
+using Sgml;
 
 namespace ValtaVik {	
 	public class HtmlReader : SgmlReader {

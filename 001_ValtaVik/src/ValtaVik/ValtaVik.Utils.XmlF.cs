@@ -7,6 +7,7 @@ using System.Web.UI.HtmlControls;
 using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
+using Sgml;
 
 namespace ValtaVik
 {

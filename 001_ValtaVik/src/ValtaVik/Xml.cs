@@ -17,6 +17,7 @@ using System.Net.Mail;
 using LumenWorks.Framework.IO.Csv;
 using System.Web.Services;
 using System.Collections.Generic;
+using Sgml;
 
 namespace ValtaVik
 {

@@ -173,7 +173,7 @@ namespace ValtaVik.CRM {
 				xml = "<move_to_mailbox id=\"" + thisMessage.Id + "\" from=\"" + thisMessage.Mailbox.Id + "\" to=\"" + mailboxId + "\" />";
 
 				string eventString = "Moved from '" + Mailboxes.MenuPathAsString(thisMessage.Mailbox.Id) + "' to '" + Mailboxes.MenuPathAsString(mailboxId) + "'";
-				if (userId > 0) eventString = eventString + " by " + Users.GetName(userId);
+				if (userId > 0) eventString = eventString + " by " + Core.GetAuthorName(userId);
 				sql.ExecuteQuery("INSERT INTO SkCRMMessageEvents (messageId, userId, [event], [xml]) VALUES (" + thisMessage.Id + ", " + Common.IntToSql(userId, 0) + ", '" + Common.StringToSql(eventString) + "', '" + Common.StringToSql(xml) + "');");
 				sql.Close();
 			}

@@ -5,7 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Data;
-using Sk = ValtaVik.Messages;
+using Sk = ValtaVik.CRM.Messages;
 
 namespace ValtaVik.CRM
 {
@@ -261,7 +261,7 @@ namespace ValtaVik.CRM
 					catch (Exception e)
 					{
 						success = false;
-						Error.SendToDeveloper(Common.GetSetting("PageErrorHandlerRecipients"), "CRM4: Failed to save attachment", "Failed to save attachment to from " + Attachments[j].File + " to " + filesRoot + "/" + file + ": " + e.Message, System.Web.HttpContext.Current);
+						Error.SendToDeveloper(Common.GetSetting("PageErrorHandlerRecipients"), "CRM4: Failed to save attachment", "Failed to save attachment to from " + Attachments[j].File + " to " + filesRoot + "/" + file + ": " + e.Message, System.Web.HttpContext.Current, null);
 					}
 
 					if (success)

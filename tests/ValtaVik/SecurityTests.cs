@@ -1,0 +1,28 @@
+using ValtaVik;
+using Xunit;
+
+namespace Tests.ValtaVik
+{
+	public class SecurityTests
+	{
+		[Fact]
+		public void PasswordHash_ChecksOnlyTheSamePassword()
+		{
+			Security security = new Security();
+			string hash = security.CreatePasswordHash("Geslo 123");
+			Assert.Equal(42, hash.Length);
+			Assert.True(security.ComparePasswordHash(hash, "Geslo 123"));
+			Assert.False(security.ComparePasswordHash(hash, "geslo 123"));
+			Assert.NotEqual(hash, security.CreatePasswordHash("Geslo 123"));
+		}
+
+		[Theory]
+		[InlineData(null)]
+		[InlineData("")]
+		[InlineData("abcde12345")]
+		public void ComparePasswordHash_RejectsMissingOrShortHash(string hash)
+		{
+			Assert.False(new Security().ComparePasswordHash(hash, ""));
+		}
+	}
+}
