@@ -5,10 +5,8 @@ using System.Windows.Forms;
 using System.Threading;
 
 using SELVIVEX.Classes;
-using SELVIVEX.Controllers;
 using SELVIVEX.Dialogs;
 using ValtaVik;
-using System.Text.RegularExpressions;
 
 using System.Security.Cryptography;
 
@@ -64,8 +62,8 @@ namespace SELVIVEX
                     string currAppVer = Common.CheckStr(Globals.GetResponseText(URL));
                     if (currAppVer.Length > 0) {
                         string appVer = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-                        Version v1 = new Version(currAppVer);
-                        Version v2 = new Version(appVer);
+                        System.Version v1 = new System.Version(currAppVer);
+                        System.Version v2 = new System.Version(appVer);
                         int x = v1.CompareTo(v2);
                         if (x > 0) {
                             MessageBox.Show("Na spletni strani DALVOTIA obstaja novejša verzija programa.\nPriporočamo, da jo prenesete, ker morda vsebuje pomembne spremembe.", "Informacija",MessageBoxButtons.OK,MessageBoxIcon.Information);
@@ -147,9 +145,9 @@ namespace SELVIVEX
             this.ShowScoreTexts();
             this.DisplayMenu(m);
 
-            // Only a match with status None can be edited. Finished or signed-off matches are
+            // Only a match with status Ready can be edited. Finished or signed-off matches are
             // shown read-only.
-            if (m.Status == Match.StatusType.None) {
+            if (m.Status == Match.StatusType.Ready) {
                 pnl_Main.Enabled = true;
             } else {
                 pnl_Main.Enabled = false;
@@ -169,7 +167,7 @@ namespace SELVIVEX
 
         }
         /// <summary>
-        /// Every item is first disabled, then enabled by status. None allows finishing. Finished
+        /// Every item is first disabled, then enabled by status. Ready allows finishing. Finished
         /// allows returning the match to use, plus signatures and authorisations when it is not
         /// custom. SignedOff allows sending to Infostat when it is not custom.
         /// </summary>
@@ -190,7 +188,7 @@ namespace SELVIVEX
 
             // if possible
             // zakljuci
-            if (Globals.CurrentMatch.Status == Match.StatusType.None)
+            if (Globals.CurrentMatch.Status == Match.StatusType.Ready)
             {
                 ((ToolStripMenuItem)(menuStrip1.Items["tekmaToolStripMenuItem"])).DropDownItems["zakljuciToolStripMenuItem"].Enabled = true;
             }
@@ -493,7 +491,7 @@ namespace SELVIVEX
             this.lbl_ResultPolcasText.Visible = this.lbl_ResultPolcas.Visible = this.lbl_ResultPodaljsek1Text.Visible = this.lbl_ResultPodaljsek1.Visible =
               this.lbl_ResultPodaljsek2Text.Visible = this.lbl_ResultPodaljsek2.Visible = this.lbl_Result7MetrovkeText.Visible = this.lbl_Result7Metrovke.Visible = false;
             // Result rows are cumulative: each later period also shows the rows of the earlier
-            // ones. Half1 and None leave every row hidden.
+            // ones. Half1 and Unknown leave every row hidden.
             switch (Globals.CurrentMatch.LastPeriod)
             {
                 case Time.PeriodName.Shootout:
@@ -713,7 +711,7 @@ namespace SELVIVEX
             }
             else {
                 // Stats can only be entered once a period has been selected.
-                if (Globals.Time.Period == Time.PeriodName.None) {
+                if (Globals.Time.Period == Time.PeriodName.Unknown) {
                     MessageBox.Show("Najprej začni tekmo!\nKlikni na izbrano periodo (npr. 1.Polčas) in nato na gumb Začni");
                     return;
                 }

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using SELVIVEX.Classes;
 using SELVIVEX.Classes.Events;
-using SELVIVEX.Classes.Net;
 using SELVIVEX.Dialogs;
 using SELVIVEX.Dialogs.Events;
 using ValtaVik;
@@ -29,7 +28,7 @@ namespace SELVIVEX
 			if(this.IsEditMatchMode)
 				frm = new PlayerEdit(idPlayer);
 			else {
-				if (Globals.Time.Period == Time.PeriodName.Pre1)
+				if (Globals.Time.Period == Time.PeriodName.Unknown)
 				{
 					MessageBox.Show("Najprej začni tekmo!\nKlikni na izbrano periodo (npr. 1.Polčas) in nato na gumb Začni");
 					return;
@@ -447,7 +446,7 @@ namespace SELVIVEX
 				MessageBox.Show("Statistik ni priključen.");
 				return;
 			}
-			StatisticMan f = new StatisticMan();
+			StatisticManInfo f = new StatisticManInfo();
 			f.ShowDialog();
 		}
 		
@@ -457,7 +456,7 @@ namespace SELVIVEX
 				MessageBox.Show("Statistik ni priključen.");
 				return;
 			}
-			StatisticMan f = new StatisticMan();
+			StatisticManInfo f = new StatisticManInfo();
 			f.ShowDialog();
 		}
 		

@@ -1,7 +1,6 @@
 namespace SELVIVEX
 {
     using ValtaVik;
-    using SiteStatistics;
     using System;
     using System.ComponentModel;
     using System.Drawing;

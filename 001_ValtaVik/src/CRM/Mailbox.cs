@@ -272,6 +272,7 @@ namespace CRM
 				}
 
 				imap.Disconnect();
+				return null;
 			}
 
 			error = "Unsupported email type [" + Type + "]";

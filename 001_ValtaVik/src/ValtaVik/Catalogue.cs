@@ -1573,9 +1573,8 @@ namespace ValtaVik
                     decimal v2 = Common.CheckNumDecimal(value, 2);
                     return (v1 == v2 ? Common.DecimalToSql(v1) : "NULL");
                 case SearchFieldType.Integer:
-                    // This branch never returns empty, so an integer column is always written from
-                    // whatever CheckNum gives back.
-                    return Common.IntToSql(Common.CheckNum(value));
+                    // Read twice like a decimal: text that is no whole number is stored as NULL.
+                    return (Common.CheckNum(value, 1) == Common.CheckNum(value, 2) ? Common.IntToSql(Common.CheckNum(value)) : "NULL");
                 case SearchFieldType.StringLong:
                     // The N prefix makes the literal a Unicode string in SQL Server. Empty text is
                     // stored as NULL, not as an empty string.
@@ -1773,7 +1772,7 @@ namespace ValtaVik
                                 string addCols = cols.ToString();
                                 string addVals = vals.ToString();
 
-                                string qry = "INSERT INTO [SkCatalogueOneToManyProjectionSearchData] ([recordId], [groupId], [languageId], [hash]" + addCols + ") VALUES (" + Common.IntToSql(recordId) + ", " + Common.IntToSql(id) + ", " + Common.IntToSql(languageId) + ", '" + Common.StringToSql(toSave[j].Hash) + "'" + addVals + ")";
+                                string qry = "INSERT INTO [SkCatalogueOneToManyProjectionSearchData] ([recordId], [groupId], [languageId], [hash]" + addCols + ") VALUES (" + Common.IntToSql(recordId) + ", " + Common.IntToSql(id) + ", " + Common.IntToSql(languageId, 0) + ", '" + Common.StringToSql(toSave[j].Hash) + "'" + addVals + ")";
                                 sql.ExecuteQuery("SET ARITHABORT ON", false, false);
                                 sql.ExecuteQuery(qry);
                             }
@@ -1926,6 +1925,7 @@ namespace ValtaVik
                 // LastId is read straight after the insert on the same connection, before any
                 // other statement runs.
                 newId = sql.LastId;
+                DropCache(typeId);
 
                 //return id
                 return newId;
@@ -1983,7 +1983,7 @@ namespace ValtaVik
             }
             if (!verify)
             {
-                error = "Error does not exist.";
+                error = "Record does not exist.";
                 return false;
             }
 
@@ -2021,7 +2021,7 @@ namespace ValtaVik
             }
             if (!verify)
             {
-                error = "Error does not exist.";
+                error = "Record does not exist.";
                 return false;
             }
             // The type must be active. A record whose type is inactive is reported as having no
@@ -2069,6 +2069,7 @@ namespace ValtaVik
 
             sql.ExecuteQuery("SET ARITHABORT ON", false, false);
             sql.ExecuteQuery("UPDATE [SkCatalogueRecords] SET [code] = '" + Common.StringToSql(code) + "', [name] = N'" + Common.StringToSql(name) + "' WHERE [id] = " + Common.IntToSql(id));
+            DropCache(typeId);
 
             return true;
         }
@@ -2100,7 +2101,7 @@ namespace ValtaVik
             }
             if (!verify)
             {
-                error = "Error does not exist.";
+                error = "Record does not exist.";
                 return false;
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Xml;
 using System.Web;
@@ -135,6 +136,7 @@ namespace ValtaVik
 			Sql sql = new Sql();
 			result = DeleteFolderRecursive(sql, id, deleteCallbacks, ref error);
 			sql.Close();
+			Cache.DropSqlCacheCategory("filelib");
 			return result;
 		}
 
@@ -289,6 +291,7 @@ namespace ValtaVik
 					error = e.Message;
 					return false;
 				}
+				Cache.DropSqlCacheCategory("filelib");
 				
 				return true;
 			}
@@ -368,8 +371,8 @@ namespace ValtaVik
 					}
 					error = "";
 					// File.Move throws when the target exists. Unless breakIfExists is set, an
-					// existing target is deleted first. A failed delete is ignored and then
-					// surfaces as a Move error.
+					// existing target is deleted first; with it set, it is refused. A failed delete
+					// is ignored and then surfaces as a Move error.
 					if (!breakIfExists)
 					{
 						if (File.Exists(FixFolderName(path1)))
@@ -380,6 +383,11 @@ namespace ValtaVik
 							}
 							catch { }
 						}
+					}
+					else if (File.Exists(FixFolderName(path1)))
+					{
+						error = "File already exists.";
+						return false;
 					}
 
 					try
@@ -406,6 +414,7 @@ namespace ValtaVik
 					sql.ExecuteQuery("UPDATE SkFiles SET [file]=N'" + Common.StringToSql(newFileName) +
 						"', path=N'" + Common.StringToSql((string)oTable.Rows[0]["fullName"]) + "', parentId=" + newPathId +
 						", fullName=+ N'" + Common.StringToSql((string)oTable.Rows[0]["fullName"] + newFileName) + "' WHERE id=" + id, false);
+					Cache.DropSqlCacheCategory("filelib");
 
 					return true;
 				}
@@ -605,6 +614,7 @@ namespace ValtaVik
 					{
 						string query = Common.SqlBuildInsertQuery(oTable2, new string[] { "id" });
 						sql.ExecuteQuery("INSERT INTO SkFiles " + query, false);
+						Cache.DropSqlCacheCategory("filelib");
 					}
 					return true;
 				}
@@ -621,8 +631,8 @@ namespace ValtaVik
 
 
 		/// <summary>
-		/// Sets the folder's row to the new name and fullName, then drops the "filelib" cache so
-		/// cached lookups see the change.
+		/// Sets the folder's row to the new name and fullName, and the path and fullName of every
+		/// row below it, then drops the "filelib" cache so cached lookups see the change.
 		/// </summary>
 		public static bool RenameFolder(int id, string folderName, ref string error)
 		{
@@ -659,6 +669,17 @@ namespace ValtaVik
 					"', fullName=N'" + Common.StringToSql((string)oTable.Rows[0]["path"] + folderName) + "/' WHERE id=" + id;
 
 				sql.ExecuteQuery(updateQuery);
+
+				// Rows below the folder start their path and fullName with its old fullName.
+				using (SqlConnection connection = new SqlConnection(Common.GetSetting("ConnectionString")))
+				using (SqlCommand command = new SqlCommand("UPDATE SkFiles SET path=@new+SUBSTRING(path, LEN(@old)+1, 900), fullName=@new+SUBSTRING(fullName, LEN(@old)+1, 900) WHERE SUBSTRING(fullName, 1, LEN(@old))=@old AND id<>@id", connection))
+				{
+					command.Parameters.AddWithValue("@old", (string)oTable.Rows[0]["fullName"]);
+					command.Parameters.AddWithValue("@new", (string)oTable.Rows[0]["path"] + folderName + "/");
+					command.Parameters.AddWithValue("@id", id);
+					connection.Open();
+					command.ExecuteNonQuery();
+				}
 
 				// Clear the cache
 
@@ -977,6 +998,7 @@ namespace ValtaVik
 				sql.ExecuteQuery(
 					"INSERT INTO SkFiles (libraryId, parentId, [file], path, fullName, isFolder, authorId, size, dateUploaded, dateModified) VALUES (" +
 					libraryId + ", " + parentId + ", '" + Common.StringToSql(name) + "', '" + Common.StringToSql(path) + "', '" + Common.StringToSql(fullName) + "', 0, " + Common.IntToSql(authorId, 0) + ", " + fileSize + ", getdate(), " + Common.DateToSql(dateUploaded) + ");");
+				Cache.DropSqlCacheCategory("filelib");
 				return sql.LastId;
 			}
 			else
@@ -1020,6 +1042,7 @@ namespace ValtaVik
 						"INSERT INTO SkFiles (libraryId, parentId, [file], path, fullName, isFolder, authorId, size, dateUploaded, dateModified) VALUES (" +
 						libraryId + ", " + parentId + ", '" + Common.StringToSql(di.Name) + "', '" + Common.StringToSql(path) + "', '" + Common.StringToSql(path + di.Name) + "/', 1, " + Common.IntToSql(authorId, 0) + ", NULL, getdate(), " + Common.DateToSql(di.LastWriteTime) + ");");
 					int newParentId = sql.LastId;
+					Cache.DropSqlCacheCategory("filelib");
 					if (newParentId <= 0)
 					{
 						error = "Directory " + path + folder + " failed to insert into database.!";

@@ -9,9 +9,10 @@ namespace ValtaVik
 	/// <summary>
 	/// Writes the nodes of an XmlReader (usually an HtmlReader) as HTML into a StringBuilder. With
 	/// FilterOutput set, an element whose name is not in AllowedTags is written as ReplacementTag
-	/// without attributes (its content is kept), attributes not in AllowedAttributes are dropped,
-	/// and comments are written only when EnableComments is set. Names are compared without case.
-	/// A non-breaking space in text is written as "&amp;nbsp;".
+	/// without attributes (its content is kept) and attributes not in AllowedAttributes are
+	/// dropped; comments are written only when EnableComments is set. Names are compared without
+	/// case. HTML void elements (br, img, ...) are written closed, their content after them. A
+	/// non-breaking space in text is written as "&amp;nbsp;".
 	/// </summary>
 	public class HtmlWriter : XmlTextWriter
 	{
@@ -30,11 +31,6 @@ namespace ValtaVik
 			Namespaces = false;
 		}
 
-		public HtmlWriter(TextWriter output) : base(output)
-		{
-			Namespaces = false;
-		}
-
 		/// <summary>
 		/// Writes the reader's current node with all its content and moves the reader past it.
 		/// </summary>
@@ -42,6 +38,9 @@ namespace ValtaVik
 		{
 			if (reader == null) throw new ArgumentNullException("reader");
 
+			// For each element open in the reader: true when it was written closed already (an
+			// HTML void element such as img, whose following nodes the reader may put inside it).
+			Stack<bool> closed = new Stack<bool>();
 			int depth = reader.NodeType == XmlNodeType.None ? -1 : reader.Depth;
 			do
 			{
@@ -54,20 +53,19 @@ namespace ValtaVik
 						{
 							WriteStartElement(name);
 							WriteAllowedAttributes(reader, defattr);
-							if (empty)
-							{
-								if (IsVoidTag(name)) WriteEndElement();
-								else WriteFullEndElement();
-							}
+							if (IsVoidTag(name)) WriteEndElement();
+							else if (empty) WriteFullEndElement();
+							if (!empty) closed.Push(IsVoidTag(name));
 						}
 						else
 						{
 							WriteStartElement(ReplacementTag);
 							if (empty) WriteFullEndElement();
+							else closed.Push(false);
 						}
 						break;
 					case XmlNodeType.EndElement:
-						WriteFullEndElement();
+						if (closed.Count == 0 || !closed.Pop()) WriteFullEndElement();
 						break;
 					case XmlNodeType.Text:
 					case XmlNodeType.CDATA:
@@ -80,7 +78,7 @@ namespace ValtaVik
 						break;
 					case XmlNodeType.Comment:
 						// HTML comments may hold "--", which XML comments may not.
-						if (EnableComments || !FilterOutput) WriteRaw("<!--" + reader.Value + "-->");
+						if (EnableComments) WriteRaw("<!--" + reader.Value + "-->");
 						break;
 					default:
 						// Declarations, document types and processing instructions are not written.

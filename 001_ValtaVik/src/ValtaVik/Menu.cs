@@ -744,7 +744,7 @@ namespace ValtaVik
                             // Returns the rest of the URL after the prefix that resolves to the
                             // current page, e.g. "/c" when "a/b" is that page. Returns null when
                             // no prefix resolves to it.
-                            return url.Replace("/" + s, "");
+                            return url.Substring(s.Length + 1);
                         }
                     }
                 }
@@ -878,7 +878,7 @@ namespace ValtaVik
 
         public static int FindProjection(int siteId, string path, decimal value)
         {
-            return _FindProjection(siteId, path, @"valueDecimal='" + Common.SqlToDecimal(value) + "'");
+            return _FindProjection(siteId, path, @"valueDecimal='" + Common.DecimalToSql(value) + "'");
         }
 
         public static int FindProjection(int siteId, string path, int value, int uniformId)
@@ -899,7 +899,7 @@ namespace ValtaVik
         public static int FindProjection(int siteId, string path, decimal value, int uniformId)
         {
             if (uniformId > 0)
-                return _FindProjection(siteId, path, @"valueDecimal='" + Common.SqlToDecimal(value) + @"' AND M.uniformId=" + uniformId);
+                return _FindProjection(siteId, path, @"valueDecimal='" + Common.DecimalToSql(value) + @"' AND M.uniformId=" + uniformId);
             else return FindProjection(siteId, path, value);
         }
 
@@ -960,9 +960,9 @@ namespace ValtaVik
         {
             // Insert into menu
             Sql sql = new Sql();
-            // Refuses a second active page with the same title under the same parent and returns 0
-            // in that case.
-            if (sql.LoadQuery("SELECT id FROM SkMenu WHERE active=1 AND menuTitle='" + Common.StringToSql(row.MenuTitle) + "' AND parentId" + (row.ParentId > 0 ? @"=" + row.ParentId : " IS NULL")) == null)
+            // Refuses a second active page with the same title under the same parent (top-level
+            // pages: of the same site) and returns 0 in that case.
+            if (sql.LoadQuery("SELECT id FROM SkMenu WHERE active=1 AND siteId=" + row.SiteId + " AND menuTitle='" + Common.StringToSql(row.MenuTitle) + "' AND parentId" + (row.ParentId > 0 ? @"=" + row.ParentId : " IS NULL")) == null)
             {
                 // Puts the new page after any existing sibling that has a normal sort order.
                 if (ignoreSortOrder) row.SortOrder = 999999.9M;

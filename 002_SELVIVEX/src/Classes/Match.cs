@@ -1293,7 +1293,7 @@ namespace SELVIVEX.Classes
 					category = "MR";
 					break;
 				case TeamType.Mladinci:
-					category = "M";
+					category = "ML";
 					break;
 				case TeamType.MladinciB:
 					category = "MB";

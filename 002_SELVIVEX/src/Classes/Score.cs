@@ -358,14 +358,14 @@ namespace SELVIVEX.Classes
         /// <summary>
         /// Returns 0 until the match's LastPeriod reaches this period, which hides the goals the
         /// Add methods carried forward. The Overtime1 string above shows the raw carried total
-        /// instead. The &lt; test compares enum values, so Match.Period has to be declared in play
+        /// instead. The &lt; test compares enum values, so Time.PeriodName has to be declared in play
         /// order.
         /// </summary>
         public int Overtime1Guest
         {
             get
             {
-                if (Globals.CurrentMatch.LastPeriod < Match.Period.Overtime1)
+                if (Globals.CurrentMatch.LastPeriod < Time.PeriodName.Overtime1)
                 {
                     return 0;
                 }
@@ -377,7 +377,7 @@ namespace SELVIVEX.Classes
         {
             get
             {
-                if (Globals.CurrentMatch.LastPeriod < Match.Period.Overtime1)
+                if (Globals.CurrentMatch.LastPeriod < Time.PeriodName.Overtime1)
                 {
                     return 0;
                 }
@@ -400,7 +400,7 @@ namespace SELVIVEX.Classes
         {
             get
             {
-                if (Globals.CurrentMatch.LastPeriod < Match.Period.Overtime2)
+                if (Globals.CurrentMatch.LastPeriod < Time.PeriodName.Overtime2)
                 {
                     return 0;
                 }
@@ -412,7 +412,7 @@ namespace SELVIVEX.Classes
         {
             get
             {
-                if (Globals.CurrentMatch.LastPeriod < Match.Period.Overtime2)
+                if (Globals.CurrentMatch.LastPeriod < Time.PeriodName.Overtime2)
                 {
                     return 0;
                 }
@@ -429,13 +429,13 @@ namespace SELVIVEX.Classes
         }
 
         /// <summary>
-        /// Same rule as Overtime1Guest, starting from Penalties.
+        /// Same rule as Overtime1Guest, starting from Shootout.
         /// </summary>
         public int PenaltiesGuest
         {
             get
             {
-                if (Globals.CurrentMatch.LastPeriod < Match.Period.Penalties)
+                if (Globals.CurrentMatch.LastPeriod < Time.PeriodName.Shootout)
                 {
                     return 0;
                 }
@@ -447,7 +447,7 @@ namespace SELVIVEX.Classes
         {
             get
             {
-                if (Globals.CurrentMatch.LastPeriod < Match.Period.Penalties)
+                if (Globals.CurrentMatch.LastPeriod < Time.PeriodName.Shootout)
                 {
                     return 0;
                 }
@@ -456,14 +456,14 @@ namespace SELVIVEX.Classes
         }
 
         /// <summary>
-        /// Same rule as Overtime1Guest, starting from SECOND_HALF. The SecondHalfTime string does
+        /// Same rule as Overtime1Guest, starting from Half2. The SecondHalfTime string does
         /// not apply it.
         /// </summary>
         public int SecondHalfTimeGuest
         {
             get
             {
-                if (Globals.CurrentMatch.LastPeriod < Match.Period.SECOND_HALF)
+                if (Globals.CurrentMatch.LastPeriod < Time.PeriodName.Half2)
                 {
                     return 0;
                 }
@@ -475,7 +475,7 @@ namespace SELVIVEX.Classes
         {
             get
             {
-                if (Globals.CurrentMatch.LastPeriod < Match.Period.SECOND_HALF)
+                if (Globals.CurrentMatch.LastPeriod < Time.PeriodName.Half2)
                 {
                     return 0;
                 }

@@ -34,11 +34,11 @@ namespace SELVIVEX.Dialogs
             IdPlayer = idPlayer;
             IsGoal = false;
             Player = Globals.CurrentMatch.GetPlayer(idPlayer);
-            // Uses the goalkeeper of the player's own side. Side 0 maps to Left and any other
-            // value maps to Right.
-            IdGoalKeeper = Common.CheckNum(Globals.CurrentMatch.ActiveGoalKeeper(Player.Side == 0 ? Match.TeamSide.Left : Match.TeamSide.Right));
+            // Uses the goalkeeper of the opposing side. Side 0 (Home) maps to Guest and any other
+            // value maps to Home.
+            IdGoalKeeper = Common.CheckNum(Globals.CurrentMatch.ActiveGoalKeeper(Player.Side == 0 ? Match.TeamSide.Guest : Match.TeamSide.Home));
 
-            cbox_GoalKeepers.DataSource = Globals.CurrentMatch.GetGoalKeepers(Player.Side == 0 ? Match.TeamSide.Left : Match.TeamSide.Right);
+            cbox_GoalKeepers.DataSource = Globals.CurrentMatch.GetGoalKeepers(Player.Side == 0 ? Match.TeamSide.Guest : Match.TeamSide.Home);
             // Preselects the side's active goalkeeper, so goals are recorded against that keeper
             // by default.
             Globals.SetSelectedIndexInListPlayers(ref cbox_GoalKeepers, IdGoalKeeper);
@@ -548,7 +548,7 @@ namespace SELVIVEX.Dialogs
 
             // The event is stamped with the global clock, and the spinner time is passed
             // separately through setTime.
-            PlayerEvent Ev = new PlayerEvent(Player, Globals.Time.SecondsFromStart, aEvent.Type.PlayerOtherAction);
+            PlayerEvent Ev = new PlayerEvent(Player, Globals.Time.SecondsFromStart, aEvent.Type.PlayerOtherAction, false);
             PlayerEventAdditional ShotsStat = new PlayerEventAdditional(Ev);
 
             ShotsStat.setTime(num_Minute.Value, num_Second.Value);
@@ -560,7 +560,7 @@ namespace SELVIVEX.Dialogs
 
             Close();
 
-            PlayerEvent ev = new PlayerEvent(this.Player, SELVIVEX.Classes.Globals.Time.SecondsFromStart, SELVIVEX.Classes.Events.aEvent.Type.PlayerAttack);
+            PlayerEvent ev = new PlayerEvent(this.Player, SELVIVEX.Classes.Globals.Time.SecondsFromStart, SELVIVEX.Classes.Events.aEvent.Type.PlayerAttack, false);
             PlayerEventAdditionalShot ShotsStat = new PlayerEventAdditionalShot(ev);
 
             ShotsStat.isSecondPopup = true;
@@ -576,7 +576,7 @@ namespace SELVIVEX.Dialogs
             int t = 60 * Common.CheckNum(num_Minute.Value) + Common.CheckNum(num_Second.Value);
             // This is appended straight to the match events at the spinner time and does not go
             // through a Player method.
-            Classes.Globals.CurrentMatch.Events.Add(new PlayerEvent(Player, t, aEvent.Type.GoalkeeperActive));
+            Classes.Globals.CurrentMatch.Events.Add(new PlayerEvent(Player, t, aEvent.Type.GoalkeeperActive, false));
 
             Close();
         }

@@ -18,11 +18,13 @@ namespace SELVIVEX.Dialogs
             if(tb_Name.Text.Length < 3)
             {
                 MessageBox.Show("Vpišite svoje ime!");
+                this.DialogResult = DialogResult.None;
                 return;
             }
             if(tb_PeerIP.Text.Length < 3)
             {
                 MessageBox.Show("Vpišite IP zapisnikarja.\n\nIP zapisnikarja se vidi v aplikaciji zapisnikarja,\nko klikne v meniju na opcijo 'Podatki za statistika.'");
+                this.DialogResult = DialogResult.None;
                 return;
             }
             SELVIVEX.Classes.Globals.LocalName = tb_Name.Text;

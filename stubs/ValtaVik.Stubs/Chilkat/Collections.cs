@@ -13,7 +13,7 @@ namespace Chilkat
 
         public string GetString(int index) { return items[index]; }
 
-        public bool Append(string s)
+        internal bool Append(string s)
         {
             items.Add(s);
             return true;
@@ -28,13 +28,13 @@ namespace Chilkat
         private readonly List<int> ids = new List<int>();
 
         /// <summary>True when the ids are IMAP UIDs, false when they are sequence numbers.</summary>
-        public bool HasUids = true;
+        internal bool HasUids = true;
 
         public int Count { get { return ids.Count; } }
 
         public int GetId(int index) { return ids[index]; }
 
-        public void InsertId(int id)
+        internal void InsertId(int id)
         {
             if (!ids.Contains(id)) ids.Add(id);
         }
@@ -50,7 +50,7 @@ namespace Chilkat
 
         public Email GetEmail(int index) { return emails[index]; }
 
-        public bool AddEmail(Email email)
+        internal bool AddEmail(Email email)
         {
             emails.Add(email);
             return true;

@@ -20,7 +20,6 @@ namespace Chilkat
         public string ReplyTo = "";
         public string Charset = "utf-8";
         public string Uidl = "";
-        public string LastErrorText = "";
 
         // The message this mail was read from (null for one being built).
         internal MimeMessage Mime;
@@ -30,7 +29,7 @@ namespace Chilkat
         private readonly List<MailboxAddress> cc = new List<MailboxAddress>();
         private readonly List<MailboxAddress> bcc = new List<MailboxAddress>();
         private readonly List<MimePart> related = new List<MimePart>();
-        private readonly List<MimePart> attachments = new List<MimePart>();
+        private readonly List<MimeEntity> attachments = new List<MimeEntity>();
         private readonly List<string> relatedNames = new List<string>();
         private readonly List<string> attachmentNames = new List<string>();
         private string htmlBody = null;
@@ -61,17 +60,26 @@ namespace Chilkat
             using (MemoryStream headerStream = new MemoryStream())
             {
                 message.Headers.WriteTo(headerStream);
+                if (message.Body != null) message.Body.Headers.WriteTo(headerStream);
                 header = Encoding.UTF8.GetString(headerStream.ToArray());
             }
 
             // Parts that are not the bodies: those with a content id and no attachment
-            // disposition are related items (inline images), the rest are attachments.
+            // disposition are related items (inline images), the rest (and attached mails) are
+            // attachments.
             MimeEntity htmlPart = FindBodyPart(message.Body, "html");
             MimeEntity textPart = FindBodyPart(message.Body, "plain");
-            foreach (MimePart part in message.BodyParts.OfType<MimePart>())
+            foreach (MimeEntity entity in message.BodyParts)
             {
-                if (part == htmlPart || part == textPart) continue;
-                if (!part.IsAttachment && !string.IsNullOrEmpty(part.ContentId))
+                if (entity == htmlPart || entity == textPart) continue;
+                MimePart part = entity as MimePart;
+                if (part == null)
+                {
+                    if (!(entity is MessagePart)) continue;
+                    attachments.Add(entity);
+                    attachmentNames.Add(UniqueName(SafeFileName(entity, attachments.Count), attachmentNames));
+                }
+                else if (!part.IsAttachment && !string.IsNullOrEmpty(part.ContentId))
                 {
                     related.Add(part);
                     relatedNames.Add(UniqueName(SafeFileName(part, related.Count), relatedNames));
@@ -206,7 +214,7 @@ namespace Chilkat
             {
                 Multipart mixed = new Multipart("mixed");
                 mixed.Add(body);
-                foreach (MimePart part in attachments) mixed.Add(part);
+                foreach (MimeEntity part in attachments) mixed.Add(part);
                 body = mixed;
             }
             message.Body = body;
@@ -230,11 +238,14 @@ namespace Chilkat
             return part;
         }
 
-        private static void SavePart(MimePart part, string file)
+        private static void SavePart(MimeEntity entity, string file)
         {
             using (FileStream stream = File.Create(file))
             {
-                if (part.Content != null) part.Content.DecodeTo(stream);
+                MimePart part = entity as MimePart;
+                MessagePart attached = entity as MessagePart;
+                if (part != null && part.Content != null) part.Content.DecodeTo(stream);
+                else if (attached != null && attached.Message != null) attached.Message.WriteTo(stream);
             }
         }
 
@@ -301,9 +312,9 @@ namespace Chilkat
 
         // A part's file name with no folder and no characters a file system refuses; a part
         // without one gets "attachment<n>" with the extension of its content type.
-        private static string SafeFileName(MimePart part, int number)
+        private static string SafeFileName(MimeEntity part, int number)
         {
-            string name = part.FileName ?? "";
+            string name = (part.ContentDisposition != null ? part.ContentDisposition.FileName : null) ?? part.ContentType.Name ?? "";
             name = name.Replace('\\', '/');
             name = name.Substring(name.LastIndexOf('/') + 1);
             foreach (char c in Path.GetInvalidFileNameChars()) name = name.Replace(c, '_');

@@ -160,6 +160,11 @@ namespace Chilkat
         /// </summary>
         public bool SendMimeBytes(string fromAddr, string recipients, byte[] mimeBytes)
         {
+            if (mimeBytes == null)
+            {
+                LastErrorText = "No MIME bytes to send";
+                return false;
+            }
             try
             {
                 MimeMessage message;

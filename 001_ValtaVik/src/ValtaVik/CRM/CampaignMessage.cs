@@ -433,6 +433,7 @@ namespace ValtaVik.CRM
 					if ((insertPos = saveHtml.IndexOf("</body", 0, StringComparison.OrdinalIgnoreCase)) > 0) saveHtml = saveHtml.Insert(insertPos, trackingHtml);
 					else if ((insertPos = saveHtml.IndexOf("</html", 0, StringComparison.OrdinalIgnoreCase)) > 0) saveHtml = saveHtml.Insert(insertPos, trackingHtml);
 					else saveHtml += trackingHtml;
+					foundFirstImage = true;
 				}
 
 				// сохранить в БД ссылки, картинки

@@ -132,7 +132,7 @@ namespace SELVIVEX.Classes.Events
             else if (EventType == Type.PlayerAttack)
                 return new Dialogs.Events.PlayerEventAdditionalShot(this);
             else
-                return new Dialogs.Events.PlayerEvent(this);
+                return new Dialogs.Events.PlayerEventEdit(this);
         }
 
         /// <summary>

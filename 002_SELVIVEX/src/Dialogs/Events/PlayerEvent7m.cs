@@ -4,7 +4,7 @@ using System.Reflection;
 
 using System.Windows.Forms;
 using SELVIVEX.Classes;
-using SELVIVEX.Classes.Match;
+using static SELVIVEX.Classes.Match;
 
 namespace SELVIVEX.Dialogs.Events
 {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 using SELVIVEX.Classes;
 using SELVIVEX.Classes.Events;
-using SELVIVEX.Classes.Match;
+using static SELVIVEX.Classes.Match;
 using ValtaVik;
 
 namespace SELVIVEX.Dialogs.Events
@@ -99,14 +99,14 @@ namespace SELVIVEX.Dialogs.Events
             this.IdGoalKeeper = Common.CheckNum(this.Event.IdGoalKeeper);
             if (this.IdGoalKeeper == 0)
             {
-                TeamSide side = (TeamSide)((int)(this.Event.Player.Side == TeamSide.TeamA ? TeamSide.TeamB : TeamSide.TeamA));
+                TeamSide side = (TeamSide)((int)(this.Event.Player.Side == TeamSide.Home ? TeamSide.Guest : TeamSide.Home));
                 this.IdGoalKeeper = Common.CheckNum(Globals.CurrentMatch.ActiveGoalKeeper(side));
             }
 
 
             // The combo is hidden in the designer but is still filled with the opposing team's
             // goalkeepers and preselected.
-            this.cbox_GoalKeepers.DataSource = Globals.CurrentMatch.GetGoalKeepers((TeamSide)((int)(this.Event.Player.Side == TeamSide.TeamA ? TeamSide.TeamB : TeamSide.TeamA)), false);
+            this.cbox_GoalKeepers.DataSource = Globals.CurrentMatch.GetGoalKeepers((TeamSide)((int)(this.Event.Player.Side == TeamSide.Home ? TeamSide.Guest : TeamSide.Home)), false);
             Globals.SetSelectedIndexInListPlayers(ref this.cbox_GoalKeepers, this.IdGoalKeeper);
 
             List<PlayerEvent> diskvalPlayers = Globals.CurrentMatch.Events.GetPlayerDisqualificationsEvents( this.Event.Player);

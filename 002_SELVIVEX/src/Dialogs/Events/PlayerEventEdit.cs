@@ -1,0 +1,178 @@
+namespace SELVIVEX.Dialogs.Events
+{
+    using SELVIVEX.Classes;
+    using SELVIVEX.Classes.Events;
+    using ValtaVik;
+    using System;
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// Dialog for correcting the time of one player's event (warning, suspension, disqualification
+    /// and the other events without a dialog of their own). It is not named PlayerEvent, which
+    /// would hide the event class inside this namespace.
+    /// </summary>
+    public class PlayerEventEdit : Form
+    {
+        private SELVIVEX.Classes.Events.PlayerEvent Event;
+        private IContainer components = null;
+        private Label lbl_PlayerText;
+        private Label lbl_Player;
+        private Label lbl_EventText;
+        private Label lbl_Event;
+        private Label lbl_TimeText;
+        private NumericUpDown num_Minute;
+        private Label label1;
+        private NumericUpDown num_Second;
+        private Label label2;
+        private Button btn_Submit;
+        private Button btn_Cancel;
+
+        public PlayerEventEdit(iEvent evt)
+        {
+            // Any iEvent that is not a player event throws InvalidCastException here.
+            this.Event = (SELVIVEX.Classes.Events.PlayerEvent) evt;
+            this.InitializeComponent();
+            Time time = new Time(this.Event.Seconds);
+            this.num_Minute.Value = Math.Min(this.num_Minute.Maximum, time.Minutes);
+            this.num_Second.Value = time.Seconds;
+            this.lbl_Player.Text = this.Event.Player.DressNbAndName;
+            this.lbl_Event.Text = this.Event.ShortDescription;
+            // The statistics app may change only the events it is allowed to edit.
+            this.btn_Submit.Enabled = Globals.ApplicationType != Globals.ApplicationTypeEnum.StatisticsApp || this.Event.CanStatisticEdit;
+        }
+
+        private void btn_Cancel_Click(object sender, EventArgs e)
+        {
+            base.Close();
+        }
+
+        private void btn_Submit_Click(object sender, EventArgs e)
+        {
+            int seconds = Common.CheckNum((60M * this.num_Minute.Value) + this.num_Second.Value, 0);
+            if (this.Event.Id == 0)
+            {
+                this.Event.Seconds = seconds;
+                Globals.CurrentMatch.Events.Add(this.Event);
+            }
+            else if (seconds != this.Event.Seconds)
+            {
+                this.Event.Seconds = seconds;
+                this.Event.Update();
+            }
+            base.DialogResult = DialogResult.OK;
+            base.Close();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (this.components != null))
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.lbl_PlayerText = new Label();
+            this.lbl_Player = new Label();
+            this.lbl_EventText = new Label();
+            this.lbl_Event = new Label();
+            this.lbl_TimeText = new Label();
+            this.num_Minute = new NumericUpDown();
+            this.label1 = new Label();
+            this.num_Second = new NumericUpDown();
+            this.label2 = new Label();
+            this.btn_Submit = new Button();
+            this.btn_Cancel = new Button();
+            this.num_Minute.BeginInit();
+            this.num_Second.BeginInit();
+            base.SuspendLayout();
+            this.lbl_PlayerText.AutoSize = true;
+            this.lbl_PlayerText.Location = new Point(8, 8);
+            this.lbl_PlayerText.Name = "lbl_PlayerText";
+            this.lbl_PlayerText.Text = "Igralec:";
+            this.lbl_Player.AutoSize = true;
+            this.lbl_Player.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0xee);
+            this.lbl_Player.Location = new Point(72, 8);
+            this.lbl_Player.Name = "lbl_Player";
+            this.lbl_Player.Text = "Igralec";
+            this.lbl_EventText.AutoSize = true;
+            this.lbl_EventText.Location = new Point(8, 32);
+            this.lbl_EventText.Name = "lbl_EventText";
+            this.lbl_EventText.Text = "Dogodek:";
+            this.lbl_Event.AutoSize = true;
+            this.lbl_Event.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0xee);
+            this.lbl_Event.Location = new Point(72, 32);
+            this.lbl_Event.Name = "lbl_Event";
+            this.lbl_Event.Text = "Dogodek";
+            this.lbl_TimeText.AutoSize = true;
+            this.lbl_TimeText.Location = new Point(8, 60);
+            this.lbl_TimeText.Name = "lbl_TimeText";
+            this.lbl_TimeText.Text = "Čas:";
+            this.num_Minute.Location = new Point(72, 56);
+            this.num_Minute.Maximum = 90;
+            this.num_Minute.Name = "num_Minute";
+            this.num_Minute.Size = new Size(48, 20);
+            this.num_Minute.TabIndex = 0;
+            this.label1.AutoSize = true;
+            this.label1.Location = new Point(124, 60);
+            this.label1.Name = "label1";
+            this.label1.Text = "min";
+            this.num_Second.Location = new Point(160, 56);
+            this.num_Second.Maximum = 59;
+            this.num_Second.Name = "num_Second";
+            this.num_Second.Size = new Size(48, 20);
+            this.num_Second.TabIndex = 1;
+            this.label2.AutoSize = true;
+            this.label2.Location = new Point(212, 60);
+            this.label2.Name = "label2";
+            this.label2.Text = "sec";
+            this.btn_Submit.DialogResult = DialogResult.OK;
+            this.btn_Submit.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0xee);
+            this.btn_Submit.Location = new Point(256, 88);
+            this.btn_Submit.Name = "btn_Submit";
+            this.btn_Submit.Size = new Size(80, 32);
+            this.btn_Submit.TabIndex = 2;
+            this.btn_Submit.Text = "Potrdi";
+            this.btn_Submit.UseVisualStyleBackColor = true;
+            this.btn_Submit.Click += new EventHandler(this.btn_Submit_Click);
+            this.btn_Cancel.DialogResult = DialogResult.Cancel;
+            this.btn_Cancel.Location = new Point(8, 88);
+            this.btn_Cancel.Name = "btn_Cancel";
+            this.btn_Cancel.Size = new Size(80, 32);
+            this.btn_Cancel.TabIndex = 3;
+            this.btn_Cancel.Text = "Zapri";
+            this.btn_Cancel.UseVisualStyleBackColor = true;
+            this.btn_Cancel.Click += new EventHandler(this.btn_Cancel_Click);
+            base.AcceptButton = this.btn_Submit;
+            base.AutoScaleDimensions = new SizeF(6f, 13f);
+            base.AutoScaleMode = AutoScaleMode.Font;
+            base.CancelButton = this.btn_Cancel;
+            base.ClientSize = new Size(344, 128);
+            base.Controls.Add(this.lbl_PlayerText);
+            base.Controls.Add(this.lbl_Player);
+            base.Controls.Add(this.lbl_EventText);
+            base.Controls.Add(this.lbl_Event);
+            base.Controls.Add(this.lbl_TimeText);
+            base.Controls.Add(this.num_Minute);
+            base.Controls.Add(this.label1);
+            base.Controls.Add(this.num_Second);
+            base.Controls.Add(this.label2);
+            base.Controls.Add(this.btn_Submit);
+            base.Controls.Add(this.btn_Cancel);
+            base.FormBorderStyle = FormBorderStyle.FixedSingle;
+            base.MaximizeBox = false;
+            base.MinimizeBox = false;
+            base.Name = "PlayerEventEdit";
+            base.StartPosition = FormStartPosition.CenterParent;
+            this.Text = "Dogodek igralca";
+            this.num_Minute.EndInit();
+            this.num_Second.EndInit();
+            base.ResumeLayout(false);
+            base.PerformLayout();
+        }
+    }
+}
