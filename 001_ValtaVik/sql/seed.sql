@@ -16,3 +16,7 @@ INSERT INTO [SkSiteAliases] ([id], [siteId], [aliasUrl], [active], [primary]) VA
 INSERT INTO [SkSiteAliases] ([id], [siteId], [aliasUrl], [active], [primary]) VALUES (2, 1, N'http://localhost:8090/', 1, 0)
 SET IDENTITY_INSERT [SkSiteAliases] OFF
 GO
+
+-- The example page's translated text (Core.Translate, by path and language).
+INSERT INTO [SkTranslations] ([path], [translation], [languageId]) VALUES (N'example/welcome', N'Welcome to the example site.', 1)
+GO

@@ -53,7 +53,7 @@ namespace Tests.Crm
 			// The site: the example's, with the template service, a template and an image.
 			Copy(Path.Combine(Root, "001_ValtaVik/example/site"), Web);
 			Directory.CreateDirectory(Path.Combine(Web, "services/CRM"));
-			File.Copy(Path.Combine(Root, "stubs/CrmTemplateService/messageTemplate.asmx"), Path.Combine(Web, "services/CRM/messageTemplate.asmx"));
+			File.Copy(Path.Combine(Root, "stubs/CrmTemplateService/messageTemplate.asmx"), Path.Combine(Web, "services/CRM/messageTemplate.asmx"), true);
 			File.Copy(Find("stubs/CrmTemplateService/bin", "CrmTemplateService.dll"), Path.Combine(Web, "bin/CrmTemplateService.dll"), true);
 			Directory.CreateDirectory(Path.Combine(Web, "templates"));
 			File.WriteAllText(Path.Combine(Web, "templates/crm.html"), "<html><body><h1>Shop</h1>##CONTENT##</body></html>");

@@ -110,8 +110,13 @@ namespace ExampleHost
         public Exchange Process(Exchange x)
         {
             WorkerRequest worker = new WorkerRequest(x);
-            HttpRuntime.ProcessRequest(worker);
-            worker.Done.WaitOne();
+            try {
+                HttpRuntime.ProcessRequest(worker);
+            } catch (ThreadAbortException) {
+                // Mono lets Response.End's abort out of a page's Error handler; the request is done.
+                Thread.ResetAbort();
+            }
+            worker.Done.WaitOne(TimeSpan.FromSeconds(100));
             return x;
         }
     }

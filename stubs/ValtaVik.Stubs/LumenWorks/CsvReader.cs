@@ -1,6 +1,7 @@
 // Stand-in for LumenWorks' CSV reader (outside code that no registry serves), written from
 // ValtaVik's CSV.cs, its only caller: comma-separated records, double-quoted fields with ""
-// escapes, optional multi-line fields, empty lines skipped; a malformed record raises ParseError.
+// escapes, optional multi-line fields, empty lines skipped. The first record sets the field count; a
+// record with another count, or with a broken quoted field, is malformed and raises ParseError.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +27,7 @@ namespace LumenWorks.Framework.IO.Csv
     {
         private readonly TextReader reader;
         private List<string> fields = new List<string>();
+        private int recordFieldCount = -1;
 
         public CsvReader(TextReader reader, bool hasHeaders)
         {
@@ -48,7 +50,11 @@ namespace LumenWorks.Framework.IO.Csv
                 if (line.Length == 0 && SkipEmptyLines) continue;
                 try
                 {
-                    fields = Parse(line);
+                    List<string> parsed = Parse(line);
+                    if (recordFieldCount >= 0 && parsed.Count != recordFieldCount)
+                        throw new MalformedCsvException("Record has " + parsed.Count + " fields, expected " + recordFieldCount + ".");
+                    recordFieldCount = parsed.Count;
+                    fields = parsed;
                     return true;
                 }
                 catch (MalformedCsvException ex)
