@@ -1,51 +1,85 @@
 using System;
 using System.Data.SqlClient;
 using System.IO;
-using System.Linq;
-using System.Net;
 using System.Text.RegularExpressions;
-using System.Xml.Linq;
 using Xunit;
 
 namespace Tests.Example
 {
-	// Needs the example host on 127.0.0.1:8090 and the SQL Server replacement it names (.ci/run
-	// starts both).
-	public class BundleTests
+	// Job 6: a page that registers a .less and a .js file.
+	public class BundleTests : OnExampleSite
 	{
-		private static string Setting(string key)
-		{
-			DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-			while (!File.Exists(Path.Combine(d.FullName, "001_ValtaVik/example/site/web.config"))) d = d.Parent;
-			return XDocument.Load(Path.Combine(d.FullName, "001_ValtaVik/example/site/web.config")).Descendants("add")
-				.First(e => (string)e.Attribute("key") == key).Attribute("value").Value;
-		}
+		public BundleTests(ExampleFixture site) : base(site) { }
 
-		private static string Cached(SqlConnection connection, string file)
+		private static string Cached(string file)
 		{
-			using (SqlCommand command = new SqlCommand("SELECT filename, content FROM SkCache", connection))
-			using (SqlDataReader reader = command.ExecuteReader()) {
-				while (reader.Read()) if (reader.GetString(0) == file) return reader.GetString(1);
+			using (SqlConnection connection = new SqlConnection(ExampleFixture.Connection))
+			{
+				connection.Open();
+				using (SqlCommand command = new SqlCommand("SELECT filename, content FROM SkCache", connection))
+				using (SqlDataReader reader = command.ExecuteReader())
+				{
+					while (reader.Read()) if (reader.GetString(0) == file) return reader.GetString(1);
+				}
 			}
 			return null;
+		}
+
+		// The bundles of the start page: (css, js) as linked and their cached contents.
+		private static string[] Bundles()
+		{
+			string html;
+			Get("", null, out html);
+			string css = Regex.Match(html, "<link rel=\"stylesheet\" href=\"/(styles/cache/[0-9a-f]{32}\\.css)\"").Groups[1].Value;
+			string js = Regex.Match(html, "<script type=\"text/javascript\" src=\"/(js/cache/[0-9a-f]{32}\\.js)\"").Groups[1].Value;
+			Assert.Contains("_cssScripts.push('styles/site.less');", html);
+			Assert.Contains("_jsScripts.push('js/site.js');", html);
+			return new[] { Cached(css), Cached(js) };
+		}
+
+		// The site's own settings with compression on or off; the sources newer than their bundles.
+		private void Compression(bool off, int minutes)
+		{
+			string config = Path.Combine(Site.Web, "site.config");
+			File.WriteAllText(config, "<config><add key=\"Culture\" value=\"en-GB\" /><add key=\"DisableCssCompression\" value=\"" + off + "\" /><add key=\"DisableJsCompression\" value=\"" + off + "\" /></config>");
+			foreach (string f in new[] { config, Path.Combine(Site.Web, "styles/site.less"), Path.Combine(Site.Web, "js/site.js") })
+				File.SetLastWriteTime(f, DateTime.Now.AddMinutes(minutes));
 		}
 
 		[Fact]
 		public void Page_BundlesLessAndJsIntoSkCacheAndLinksThem()
 		{
-			string html = new WebClient().DownloadString("http://127.0.0.1:8090/");
-			string css = Regex.Match(html, "<link rel=\"stylesheet\" href=\"/(styles/cache/[0-9a-f]{32}\\.css)\"").Groups[1].Value;
-			string js = Regex.Match(html, "<script type=\"text/javascript\" src=\"/(js/cache/[0-9a-f]{32}\\.js)\"").Groups[1].Value;
-			Assert.Contains("_cssScripts.push('styles/site.less');", html);
-			Assert.Contains("_jsScripts.push('js/site.js');", html);
+			string[] cached = Bundles();
+			// LESS compiled (import from ~/, nesting, arithmetic), url() moved to styles/cache/, compressed.
+			Assert.Equal("body{color:#204060}body h1{margin:16px 0;background:url(../../styles/img/banner.png) no-repeat}", cached[0]);
+			// Whitespace and comments gone, names kept.
+			Assert.StartsWith("function exampleLoaded(){var heading=document.getElementById(\"site\");", cached[1]);
+		}
 
-			using (SqlConnection connection = new SqlConnection(Setting("ConnectionString"))) {
-				connection.Open();
-				// LESS compiled (import from ~/, nesting, arithmetic), url() moved to styles/cache/, compressed.
-				Assert.Equal("body{color:#204060}body h1{margin:16px 0;background:url(../../styles/img/banner.png) no-repeat}", Cached(connection, css));
-				// Whitespace and comments gone, names kept.
-				Assert.StartsWith("function exampleLoaded(){var heading=document.getElementById(\"site\");", Cached(connection, js));
+		[Fact]
+		public void CompressionOff_BundlesKeepTheirSourceText()
+		{
+			try
+			{
+				Compression(true, 1);
+				string[] cached = Bundles();
+				Assert.Matches("^/\\* .*/styles/site\\.less \\*/\nbody \\{\n  color: #204060;\n}", cached[0]);
+				Assert.StartsWith("// js/site.js\n// Marks the page as loaded by script.\nfunction exampleLoaded() {", cached[1]);
 			}
+			finally
+			{
+				Compression(false, 2);
+			}
+			Assert.StartsWith("body{color:#204060}", Bundles()[0]);
+		}
+
+		[Fact]
+		public void PageWithoutPlaceholders_LinksEachFileAsRegistered()
+		{
+			string html;
+			Get("plain.aspx", null, out html);
+			Assert.Contains("<link rel=\"stylesheet\" href=\"styles/site.less\" type=\"text/css\" />", html);
+			Assert.Contains("<script src=\"js/site.js\" type=\"text/javascript\"></script>", html);
 		}
 	}
 }

@@ -2,13 +2,16 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Web;
+using System.Web.Hosting;
 using Tests.Content;
+using ValtaVik;
 using Xunit;
 
 namespace Tests.Images
 {
 	// Inside a request of the example site (the Content fixture), with source images made here
-	// under FilesRoot/imagetests: photo.png and photo.jpg (400x200: a white frame of 20, red on the
+	// under FilesRoot/imagetests: photo.png, .jpg and .gif (400x200: a white frame of 20, red on the
 	// left half, green on the right) and frame.png (30x30: blue corners, yellow edges, a clear
 	// centre). The variations made under ~/imagelib/<folder>/imagetests are removed afterwards.
 	public abstract class ImagesInRequest : InRequest, IDisposable
@@ -17,6 +20,9 @@ namespace Tests.Images
 
 		protected ImagesInRequest(SiteFixture site) : base(site)
 		{
+			// Mono's SimpleWorkerRequest maps paths only when made from the application's own paths.
+			HttpContext.Current = new HttpContext(new SimpleWorkerRequest("Default.aspx", "", new StringWriter()));
+			Core.Server = HttpContext.Current.Server;
 			Dir = Path.Combine(site.FilesRoot, "imagetests");
 			Directory.CreateDirectory(Dir);
 			using (Bitmap b = new Bitmap(400, 200))
@@ -27,6 +33,7 @@ namespace Tests.Images
 				g.FillRectangle(new SolidBrush(Color.FromArgb(0, 255, 0)), 200, 20, 180, 160);
 				b.Save(Path.Combine(Dir, "photo.png"), ImageFormat.Png);
 				b.Save(Path.Combine(Dir, "photo.jpg"), ImageFormat.Jpeg);
+				b.Save(Path.Combine(Dir, "photo.gif"), ImageFormat.Gif);
 			}
 			using (Bitmap f = new Bitmap(30, 30))
 			using (Graphics g = Graphics.FromImage(f))

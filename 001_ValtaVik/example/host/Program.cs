@@ -113,7 +113,7 @@ namespace ExampleHost
             try {
                 HttpRuntime.ProcessRequest(worker);
             } catch (ThreadAbortException) {
-                // Mono lets Response.End's abort out of a page's Error handler; the request is done.
+                // An abort that got out of the pipeline (Response.End) ends this request only.
                 Thread.ResetAbort();
             }
             worker.Done.WaitOne(TimeSpan.FromSeconds(100));

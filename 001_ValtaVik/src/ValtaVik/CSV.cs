@@ -49,7 +49,7 @@ namespace ValtaVik
                     // position.
                     if (csv.FieldCount > returnVal.Columns.Count)
                     {
-                        for (int i = 0; i <= (csv.FieldCount - returnVal.Columns.Count + 1); i++)
+                        while (returnVal.Columns.Count < csv.FieldCount)
                             returnVal.Columns.Add("column" + returnVal.Columns.Count, typeof(string));
                     }
                     for (int i = 0; i < csv.FieldCount; i++)

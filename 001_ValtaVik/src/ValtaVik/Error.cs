@@ -391,6 +391,12 @@ namespace ValtaVik
                     return;
                 }
             }
+            // Transfer and End stop the request by aborting the thread; Mono does not raise the
+            // abort again after a catch, so it is passed on here.
+            catch (System.Threading.ThreadAbortException)
+            {
+                throw;
+            }
             catch
             { 
             }

@@ -818,7 +818,7 @@ namespace ValtaVik
                                 }
                                 else
                                 {
-                                    imager.Save(destFilename, format);
+                                    using (FileStream stream = new FileStream(destFilename, FileMode.Create)) imager.Save(stream, format);
                                 }
 
                             }
@@ -868,7 +868,9 @@ namespace ValtaVik
             EncoderParameters myEncoderParameters = new EncoderParameters(1);
             myEncoderParameters.Param[0] = myEncoderParameter;
 
-            image.Save(filename, jpgEncoder, myEncoderParameters);
+            // Through a FileStream: libgdiplus opens a file name itself, so a backslash path (as
+            // FixFolderName makes) would not be mapped by MONO_IOMAP.
+            using (FileStream stream = new FileStream(filename, FileMode.Create)) image.Save(stream, jpgEncoder, myEncoderParameters);
 
         }
 
@@ -1357,8 +1359,8 @@ namespace ValtaVik
                 pixelFormat = PixelFormat.Format24bppRgb;
 
             Bitmap newImage = new Bitmap(width, height, pixelFormat);
-            // Keeps the source resolution so the DPI survives the crop.
-            newImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            // Keeps the source resolution so the DPI survives the crop (libgdiplus leaves it 0).
+            if (image.HorizontalResolution > 0 && image.VerticalResolution > 0) newImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
             Graphics g = Graphics.FromImage(newImage);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             g.FillRectangle(new SolidBrush(color), new Rectangle(0, 0, width, height));
@@ -2008,8 +2010,8 @@ namespace ValtaVik
 		/// <summary>
 		/// Re-encodes the bitmap as GIF in memory and rewrites the stream. It looks up the palette
 		/// index of color in the global colour table and marks that index transparent in each
-		/// graphic control extension. Returns null if the stream is not GIF or a block is
-		/// truncated.
+		/// graphic control extension (one is added where the image has none). Returns null if the
+		/// stream is not GIF or a block is truncated.
 		/// </summary>
 		public Bitmap MakeTransparentGif(Bitmap bitmap, Color color)
 		{
@@ -2045,19 +2047,20 @@ namespace ValtaVik
 			if((GCTSize & 0x80) > 0) 
 			{
 				GCTSize &= 7;
-				nBufferLen = 1 << (GCTSize + 1) == 256 ? 256 : 0;
+				nBufferLen = 1 << (GCTSize + 1);
 			}  
 			// read the Global Color Table  
 			for(;nBufferLen > 0; nBufferLen--) 
 			{
 				pMemStreamIn.Read(arrReadBuffer, 0, 3);  
-				if(arrReadBuffer[0] == R && arrReadBuffer[1] == G && arrReadBuffer[2] == B) 
+				// Within 7 per channel: libgdiplus keeps 5 bits a channel (white becomes 248).
+				if(Math.Abs(arrReadBuffer[0] - R) < 8 && Math.Abs(arrReadBuffer[1] - G) < 8 && Math.Abs(arrReadBuffer[2] - B) < 8) 
 				{
-					// nBufferLen counts down from 256, so 256 - nBufferLen is the index of the
-					// entry just read: the first entry gives 0 and the last gives 255. If the
-					// colour occurs more than once, the last match wins. With no match the index
-					// stays 0.
-					transparentIndex = (byte)(256 - nBufferLen);
+					// nBufferLen counts down from the table size, so size - nBufferLen is the index
+					// of the entry just read: the first entry gives 0 and the last gives size - 1.
+					// If the colour occurs more than once, the last match wins. With no match the
+					// index stays 0.
+					transparentIndex = (byte)((1 << (GCTSize + 1)) - nBufferLen);
 				}
 				pMemStreamOut.Write(arrReadBuffer, 0, 3);
 			}  
@@ -2066,6 +2069,8 @@ namespace ValtaVik
 			while(true) 
 			{
 				pMemStreamIn.Read(arrReadBuffer, 0, 1);
+				// libgdiplus writes no graphic control extension: one is put before the image.
+				if(arrReadBuffer[0] == ',' && !bGCEFound) pMemStreamOut.Write(new byte[] { 0x21, 0xF9, 4, 1, 0, 0, transparentIndex, 0 }, 0, 8);
 				pMemStreamOut.Write(arrReadBuffer, 0, 1);
  
 				// anything but an extension ends the loop  
@@ -2341,7 +2346,7 @@ namespace ValtaVik
 				pixelFormat = PixelFormat.Format24bppRgb;    
 
 			Bitmap newImage = new Bitmap(width, height, pixelFormat);
-			newImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+			if(image.HorizontalResolution > 0 && image.VerticalResolution > 0) newImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
 			Graphics g = Graphics.FromImage(newImage);
 			g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 			g.DrawImage(image, new Rectangle(0, 0, width, height), new Rectangle(dimensions.Left, dimensions.Top, width, height), GraphicsUnit.Pixel);

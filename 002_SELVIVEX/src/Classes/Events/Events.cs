@@ -11,7 +11,24 @@ namespace SELVIVEX.Classes.Events
     /// </summary>
     public class Events
     {
-        private BindingList<iEvent> items = new BindingList<iEvent>();
+        private BindingList<iEvent> items = new EventList();
+
+        /// <summary>
+        /// The list the grids bind to: its columns are iEvent's properties, so each row reads its
+        /// own event (Mono's grid otherwise reads every row through the first event's class).
+        /// </summary>
+        private class EventList : BindingList<iEvent>, ITypedList
+        {
+            public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
+            {
+                return TypeDescriptor.GetProperties(typeof(iEvent));
+            }
+
+            public string GetListName(PropertyDescriptor[] listAccessors)
+            {
+                return "";
+            }
+        }
 
         public BindingList<iEvent> Items
         {

@@ -613,10 +613,9 @@ namespace SELVIVEX.Classes.Events
                 Player pl = Player.Load(id_oseba, team, idMatch, db);
 
                 // Events whose additional event is a normal attack or either fast break are
-                // rebuilt with type 25, whatever type the row stored. Only 7m and goalkeeper
-                // events keep their stored type. EventDialog and the descriptions branch on this
-                // rewritten type, not on the stored one.
-                if (type != (int)Type.Player7m && type != (int)Type.GoalkeeperActive)
+                // rebuilt with type 25 (an attack). Goals, 7m and goalkeeper events keep their
+                // stored type (Player.AddGoal marks every goal a normal attack).
+                if (type != (int)Type.Player7m && type != (int)Type.GoalkeeperActive && type != (int)Type.PlayerGoal)
                 {
                     if (dogodek == AdditionalEventType.FastBreakIndividual)
                         type = 25;
