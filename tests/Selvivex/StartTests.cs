@@ -19,9 +19,10 @@ namespace Tests.Selvivex
 
 		public void Dispose()
 		{
-			if (app != null && !app.HasExited)
+			if (app != null && !app.HasExited) {
 				app.Kill();
-			Console.WriteLine(app.StandardError.ReadToEnd() + app.StandardOutput.ReadToEnd());
+				app.WaitForExit(10000);
+			}
 		}
 
 		static string Xdo(string args)
@@ -43,7 +44,7 @@ namespace Tests.Selvivex
 				Thread.Sleep(50);
 				id = Xdo("search --onlyvisible --name \"^" + name + "$\"").Split('\n')[0];
 			}
-			Assert.True(id.Length > 0, "no window " + name + " " + Xdo("search --name ."));
+			Assert.True(id.Length > 0, "no window " + name);
 			return id;
 		}
 
@@ -52,11 +53,34 @@ namespace Tests.Selvivex
 			Xdo("mousemove --window " + Window(name) + " 5 5 click 1");
 		}
 
-		void Start(string args)
+		static int FreePort()
 		{
+			System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		/// <summary>
+		/// Starts a copy of the program (the exe copied, as Mono reads the config beside a link's
+		/// target; the rest linked) whose config gives free ports and appVer.
+		/// </summary>
+		void Start(string args, string appVer = "")
+		{
+			string bin = Path.Combine(home, "bin");
+			Directory.CreateDirectory(bin);
 			Directory.CreateDirectory(Path.Combine(home, "tmp"));
-			string exe = Path.Combine(Path.GetDirectoryName(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "..", "002_SELVIVEX", "bin", "Debug", "net48", "SELVIVEX.exe");
-			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+			string from = Path.Combine(Path.GetDirectoryName(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath), "..", "..", "..", "..", "002_SELVIVEX", "bin", "Debug", "net48");
+			File.Copy(Path.Combine(from, "SELVIVEX.exe"), Path.Combine(bin, "SELVIVEX.exe"));
+			foreach (string f in Directory.GetFileSystemEntries(from))
+				if (!f.EndsWith(".exe.config") && !f.EndsWith(".exe"))
+					Assert.Equal(0, Run("ln", "-s \"" + f + "\" \"" + Path.Combine(bin, Path.GetFileName(f)) + "\""));
+			File.WriteAllText(Path.Combine(bin, "SELVIVEX.exe.config"), File.ReadAllText(Path.Combine(from, "SELVIVEX.exe.config"))
+				.Replace("key=\"appVer\" value=\"\"", "key=\"appVer\" value=\"" + appVer + "\"")
+				.Replace("value=\"9050\"", "value=\"" + FreePort() + "\"").Replace("value=\"9051\"", "value=\"" + FreePort() + "\""));
+
+			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "SELVIVEX.exe") + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = false };
 			psi.EnvironmentVariables["HOME"] = home;
 			psi.EnvironmentVariables["TMPDIR"] = Path.Combine(home, "tmp");
 			psi.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -86,6 +110,42 @@ namespace Tests.Selvivex
 			Start("statistik");
 			Window("ZalvoLix - Statistik, .*");
 			Assert.False(app.HasExited);
+		}
+
+		/// <summary>
+		/// With appVer pointing at a listener on this machine that answers a newer version, the
+		/// message shows beside the activation window.
+		/// </summary>
+		[Fact]
+		public void MainApp_WithANewerVersionOnline_SaysSo()
+		{
+			System.Net.Sockets.TcpListener http = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			http.Start();
+			int port = ((System.Net.IPEndPoint)http.LocalEndpoint).Port;
+			http.BeginAcceptTcpClient(r =>
+			{
+				using (System.Net.Sockets.TcpClient c = http.EndAcceptTcpClient(r)) {
+					System.Net.Sockets.NetworkStream ns = c.GetStream();
+					ns.Read(new byte[4096], 0, 4096);
+					byte[] b = System.Text.Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 8\r\nConnection: close\r\n\r\n99.0.0.0");
+					ns.Write(b, 0, b.Length);
+				}
+			}, null);
+			try {
+				Start("", "http://127.0.0.1:" + port + "/ver");
+				Window("Informacija");
+				Window("Aktivacija programa");
+			} finally {
+				http.Stop();
+			}
+		}
+
+		static int Run(string file, string args)
+		{
+			using (Process p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false })) {
+				p.WaitForExit(10000);
+				return p.ExitCode;
+			}
 		}
 	}
 }

@@ -39,8 +39,8 @@ namespace SELVIVEX.Classes
         /// </summary>
         public static string ApiUrl = Common.CheckStr(ConfigurationManager.AppSettings["apiUrl"]).TrimEnd('/');
 
-        public static int MainAppServerPort = 9050;
-        public static int StatisticsAppServerPort = 9051;
+        public static int MainAppServerPort = Common.CheckNum(ConfigurationManager.AppSettings["mainAppPort"], 9050);
+        public static int StatisticsAppServerPort = Common.CheckNum(ConfigurationManager.AppSettings["statisticsAppPort"], 9051);
 
         public static ApplicationTypeEnum ApplicationType = ApplicationTypeEnum.MainApp;
         public static bool isDebug = false;

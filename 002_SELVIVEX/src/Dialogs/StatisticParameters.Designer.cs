@@ -16,15 +16,22 @@ namespace SELVIVEX.Dialogs
             Close();
         }
 
-        public string LocalIPAddress()
+        /// <summary>
+        /// The IPv4 addresses of this computer's connected network cards, one a line; empty with
+        /// no network (the host name alone names only the loopback address there).
+        /// </summary>
+        public static string LocalIPAddress()
         {
-            System.Net.IPHostEntry host;
             string result = "";
-            host = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName());
-            foreach (System.Net.IPAddress ip in host.AddressList)
+            foreach (System.Net.NetworkInformation.NetworkInterface n in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
             {
-                if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
+                if (n.OperationalStatus != System.Net.NetworkInformation.OperationalStatus.Up || n.NetworkInterfaceType == System.Net.NetworkInformation.NetworkInterfaceType.Loopback)
+                    continue;
+                foreach (System.Net.NetworkInformation.UnicastIPAddressInformation ua in n.GetIPProperties().UnicastAddresses)
                 {
+                    System.Net.IPAddress ip = ua.Address;
+                    if (ip.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork)
+                        continue;
                     if (result.Length > 0) result += "\n";
                     result += ip.ToString();
                 }

@@ -29,7 +29,8 @@ namespace SELVIVEX.Dialogs
             }
             SELVIVEX.Classes.Globals.LocalName = tb_Name.Text;
             SELVIVEX.Classes.Globals.PeerIP = tb_PeerIP.Text;
-            Close();
+            // Set here, not on the button: Mono closes the dialog after a refusal too.
+            this.DialogResult = DialogResult.OK;
         }
 
         private void btn_Cancel_Click(object sender, EventArgs e)
@@ -103,7 +104,6 @@ namespace SELVIVEX.Dialogs
             // 
             // btn_Submit
             // 
-            this.btn_Submit.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btn_Submit.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(238)));
             this.btn_Submit.Image = ((System.Drawing.Image)(resources.GetObject("btn_Submit.Image")));
             this.btn_Submit.Location = new System.Drawing.Point(256, 72);

@@ -152,8 +152,8 @@ namespace SELVIVEX.Dialogs.Events
             if (!this.rb_Assistance.Checked && !this.rb_Caused7m.Checked && !this.rb_ConqueredBall.Checked && !this.rb_LostBall.Checked && !this.rb_Won2Min.Checked && !this.rb_Won7m.Checked)
             {
                 MessageBox.Show("Označi vrsto dogodka!");
-                // The submit button carries DialogResult.OK, so without resetting it the modal
-                // dialog would close despite the warning.
+                // The dialog stays open (the submit button carries no DialogResult: on Mono one
+                // closes the dialog even when reset to None).
                 this.DialogResult = DialogResult.None;
                 return;
             }
@@ -195,7 +195,7 @@ namespace SELVIVEX.Dialogs.Events
             }
             else
                 this.Event.Update();
-            this.Close();
+            this.DialogResult = DialogResult.OK;
         }
 
         private void button1_Click(object sender, EventArgs e)
@@ -423,7 +423,6 @@ namespace SELVIVEX.Dialogs.Events
             // 
             // btn_Submit1
             // 
-            this.btn_Submit1.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btn_Submit1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(238)));
             this.btn_Submit1.Image = ((System.Drawing.Image)(resources.GetObject("btn_Submit1.Image")));
             this.btn_Submit1.Location = new System.Drawing.Point(256, 192);

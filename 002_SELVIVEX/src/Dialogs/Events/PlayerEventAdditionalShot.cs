@@ -680,7 +680,6 @@ namespace SELVIVEX.Dialogs.Events
             // 
             // btn_Submit
             // 
-            btn_Submit.DialogResult = DialogResult.OK;
             btn_Submit.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold,
                 GraphicsUnit.Point, ((byte) (238)));
             btn_Submit.Image = ((Image) (resources.GetObject("btn_Submit.Image")));
@@ -1122,8 +1121,8 @@ namespace SELVIVEX.Dialogs.Events
                     && !rb_PostHit.Checked && !rb_MIssedShot.Checked && !rb_BlockedShot.Checked)
                 {
                     MessageBox.Show("Označi pozicijo strela na gol!");
-                    // btn_Submit's DialogResult is OK. Resetting it to None keeps the dialog open
-                    // so the user can correct the input.
+                    // The dialog stays open so the user can correct the input (btn_Submit carries
+                    // no DialogResult: on Mono one closes the dialog even when reset to None).
                     DialogResult = DialogResult.None;
                     return;
                 }
@@ -1322,7 +1321,7 @@ namespace SELVIVEX.Dialogs.Events
             {
                 Event.Update();
             }
-            Close();
+            DialogResult = DialogResult.OK;
         }
 
         /// <summary>
