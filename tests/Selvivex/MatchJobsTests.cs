@@ -262,7 +262,7 @@ namespace Tests.Selvivex
 		}
 
 		[Fact]
-		public void MatchMode_ListsOnlyActivePlayersWithTheirCounts()
+		public void MatchMode_ListsOnlyActivePlayersWithTheMatchColumns()
 		{
 			Player home, keeper, guestKeeper;
 			Shown(out home, out keeper, out guestKeeper);
@@ -448,9 +448,8 @@ namespace Tests.Selvivex
 
 			Assert.Equal(new[] { "Blokiran strel dovoljuje samo pozicije iz 9m!" }, messages);
 			Assert.Equal(1, tries);
-			DataTable dt = new DataTable();
 			Sqlite db = new Sqlite(DbParams.CurrentMatch());
-			dt = db.GetDataTable("SELECT tip, pozicija_igralec, pozicija_gol, dogodek FROM Dogodki ORDER BY id");
+			DataTable dt = db.GetDataTable("SELECT tip, pozicija_igralec, pozicija_gol, dogodek FROM Dogodki ORDER BY id");
 			db.Close();
 			Assert.Equal((int)aEvent.Type.PlayerAttack + " " + (int)PlayerEvent.ShotPositionType.Shot9mLeft + " " + (int)PlayerEvent.GoalPositionType.BlockedShot,
 				dt.Rows[0]["tip"] + " " + dt.Rows[0]["pozicija_igralec"] + " " + dt.Rows[0]["pozicija_gol"]);
@@ -527,7 +526,7 @@ namespace Tests.Selvivex
 					kategorija_kljucna_beseda: 'M-C', vrsta_tekme: 0, dvorana: 'Zlatorog', st_gledalcev: 0, id_sodnik_1: 31, id_trener_domaci: 21 }],
 				domaci_igralci: [{ id_igralec: 11, priimek: 'Novak', ime: 'Janez', licenca: '1', st_dresa: 7, id_vloga: 1 }],
 				gosti_igralci: [{ id_igralec: 12, priimek: 'Kos', ime: 'Miha', licenca: '2', st_dresa: 16, id_vloga: 2 }],
-				trenerji: [{ id_sodelavec: 21, ime: 'Trener', licenca: '5', domaci: 1, geslo: '" + global::ValtaVik.Common.Md5Hash("TRENER").ToUpper() + @"' }],
+				trenerji: [{ id_sodelavec: 21, ime: 'Ivan Trener', licenca: '5', domaci: 1, geslo: '" + global::ValtaVik.Common.Md5Hash("TRENER").ToUpper() + @"' }],
 				pomocniki: [], casomerilci: [], vodje_mostev: [], fizioterapevti: [], zdravniki: [], delegati: [], spremljevalci: [], zapisnikarji: [],
 				sodniki: [{ id_sodnik: 31, ime: 'Sodnik', licenca: '9', domaci: 0, geslo: '" + global::ValtaVik.Common.Md5Hash("GESLO").ToUpper() + @"', up_ime: 'sodnik' }],
 				vloge: [{ id_vloga: 1, naziv: 'Igralec' }, { id_vloga: 2, naziv: 'Vratar' }] }");
@@ -538,7 +537,7 @@ namespace Tests.Selvivex
 			Newtonsoft.Json.Linq.JObject back = Globals.CurrentMatch.AsJson;
 			Assert.Equal("Celje Koper", back["Main"]["domaci"] + " " + back["Main"]["gosti"]);
 			Assert.Equal("Novak Janez 7|Kos Miha 16", back["HomePlayers"][0]["Name"] + " " + back["HomePlayers"][0]["DressNb"] + "|" + back["GuestPlayers"][0]["Name"] + " " + back["GuestPlayers"][0]["DressNb"]);
-			Assert.Contains("Trener", back["HomeOfficials"].ToString());
+			Assert.Contains("Ivan Trener", back["HomeOfficials"].ToString());
 			Assert.False(F<Button>(w, "btn_NewHomePlayer").Visible);
 
 			Do("zakljuciToolStripMenuItem_Click");
