@@ -47,7 +47,8 @@ namespace Tests.Images
 			}
 		}
 
-		protected string Web(string path) { return Path.Combine(Site.Root, "001_ValtaVik/example/site", path); }
+		// The site whose application folder the first fixture of the run set (the example or a copy).
+		protected string Web(string path) { return Path.Combine(HttpRuntime.AppDomainAppPath, path); }
 
 		public void Dispose()
 		{

@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SELVIVEX.Classes;
 using SELVIVEX.Classes.Events;
@@ -222,6 +224,68 @@ namespace Tests.Selvivex
 			});
 
 			Assert.Equal(keeper.Id, Convert.ToInt32(Rows("SELECT id_vratar FROM Dogodki WHERE id=" + goal.Id).Rows[0]["id_vratar"]));
+		}
+
+		/// <summary>
+		/// Shows the dialog modally, fills it and clicks Potrdi from its own loop, closing the boxes
+		/// it opens; the box's text when the dialog is still open half a second later.
+		/// </summary>
+		static string Refusal(Form f, Action<Form> fill)
+		{
+			string text = null;
+			bool open = false;
+			int ticks = 0;
+			using (Timer t = new Timer { Interval = 100 })
+			{
+				t.Tick += (s, e) =>
+				{
+					foreach (Form box in Application.OpenForms.Cast<Form>().Where(o => o.GetType().Name == "MessageBoxForm").ToArray())
+					{
+						text = Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+						box.Close();
+					}
+					if (++ticks == 1)
+						f.BeginInvoke((MethodInvoker)(() => { fill(f); C<Button>(f, "btn_Submit").PerformClick(); }));
+					else if (ticks == 6)
+					{
+						open = f.Visible;
+						f.Close();
+					}
+				};
+				t.Start();
+				f.ShowDialog();
+			}
+			return open ? text : null;
+		}
+
+		/// <summary>
+		/// A refused Potrdi keeps the dialog open for a correction (on Mono a button carrying
+		/// DialogResult.OK closed it though the handler set None).
+		/// </summary>
+		[Fact]
+		public void Refusals_KeepTheDialogOpen()
+		{
+			int coach = m.AddOfficial(Official.Type.Coach, Match.TeamSide.Home, "Trener", "5");
+			m.SaveOfficial(coach, Official.Type.Coach, Match.TeamSide.Home);
+			m.LoadHomeOfficials();
+			Assert.Equal("Vnesi ime igralca!", Refusal(new PlayerEdit(0), f => { }));
+			Assert.Equal("Licenca mora biti število!", Refusal(new OfficialNew(Official.Type.Timer, Match.TeamSide.None), f =>
+			{
+				C<TextBox>(f, "txt_Name").Text = "Merilec";
+				C<TextBox>(f, "txt_License").Text = "x5";
+			}));
+			Assert.Equal("Označi vrsto dogodka!", Refusal(new OfficialStats(coach, Official.Type.Coach, Match.TeamSide.Home), f => { }));
+			// The statistician must mark where a 7m shot went.
+			Player p = AddPlayer(Match.TeamSide.Home, "Strelec", null);
+			Globals.ApplicationType = Globals.ApplicationTypeEnum.StatisticsApp;
+			try
+			{
+				Assert.Equal("Označi pozicijo strela!", Refusal(new PlayerEvent7m(new SELVIVEX.Classes.Events.PlayerEvent(p, 300, aEvent.Type.Player7m, false)), f => { }));
+			}
+			finally
+			{
+				Globals.ApplicationType = Globals.ApplicationTypeEnum.MainApp;
+			}
 		}
 	}
 }

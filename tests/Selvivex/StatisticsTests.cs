@@ -54,9 +54,9 @@ namespace Tests.Selvivex
 			return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 		}
 
-		static void PumpUntil(Func<bool> done)
+		static void PumpUntil(Func<bool> done, int seconds = 10)
 		{
-			DateTime end = DateTime.Now.AddSeconds(10);
+			DateTime end = DateTime.Now.AddSeconds(seconds);
 			while (!done() && DateTime.Now < end) {
 				Application.DoEvents();
 				Thread.Sleep(20);
@@ -450,52 +450,76 @@ namespace Tests.Selvivex
 			File.Copy(Path.Combine(from, "System.Data.SQLite.dll.config"), Path.Combine(bin, "System.Data.SQLite.dll.config"));
 			File.WriteAllText(Path.Combine(bin, "SELVIVEX.exe.config"), File.ReadAllText(Path.Combine(from, "SELVIVEX.exe.config"))
 				.Replace("\"9050\"", "\"" + Globals.MainAppServerPort + "\"").Replace("\"9051\"", "\"" + Globals.StatisticsAppServerPort + "\""));
-			int display = Enumerable.Range(150, 100).First(n => !File.Exists("/tmp/.X" + n + "-lock"));
-			string[] screen = { "DISPLAY", ":" + display };
-			Process x = Start("Xvfb", ":" + display + " -screen 0 1600x1000x24 -nolisten tcp");
-			Process app = null;
 			Form1 main = Program.form1 = new Form1();
+			// Xvfb takes a free display itself and names it once it takes connections.
+			Process x = Start("Xvfb", "-displayfd 1 -screen 0 1600x1000x24 -nolisten tcp");
+			string[] screen = { "DISPLAY", ":" + x.StandardOutput.ReadLine() };
+			Process app = null;
 			Func<string, string> xdo = a => {
 				Process p = Start("xdotool", a, screen);
 				string o = p.StandardOutput.ReadToEnd();
 				p.WaitForExit(5000);
 				return o.Trim();
 			};
-			Func<string, string> window = name => {
+			Func<string, string> find = name => xdo("search --onlyvisible --maxdepth 1 --name \"^" + name + "$\"").Split('\n')[0];
+			string root = xdo("search --maxdepth 0 --name \"\"");
+			// The app's message boxes here have no caption: a nameless window beside the root.
+			Func<string> box = () => xdo("search --onlyvisible --maxdepth 1 --name \"^$\"").Split('\n').FirstOrDefault(id => id.Length > 0 && id != root) ?? "";
+			// Clicks (again, while the window stays away) until the named window shows.
+			Func<string, string, string> open = (clicks, name) => {
 				string id = "";
-				PumpUntil(() => (id = xdo("search --onlyvisible --name \"^" + name + "$\"").Split('\n')[0]).Length > 0);
+				PumpUntil(() => {
+					xdo(clicks);
+					PumpUntil(() => (id = find(name)).Length > 0, 3);
+					return id.Length > 0;
+				}, 30);
 				Assert.True(id.Length > 0, "no window " + name);
 				return id;
 			};
-			try {
-				PumpUntil(() => File.Exists("/tmp/.X11-unix/X" + display));
-				app = Start("mono", "\"" + Path.Combine(bin, "SELVIVEX.exe") + "\" statistik", "HOME", home, "TMPDIR", Path.Combine(home, "tmp"), "MONO_IOMAP", "all", screen[0], screen[1]);
-				string w = window("ZalvoLix - Statistik, .*");
-				// Statistik > Poveži z zapisnikarjem; the name, and the address that the config names.
-				xdo("mousemove --window " + w + " 47 14 click 1");
-				xdo("mousemove --window " + w + " 131 40 click 1");
-				xdo("mousemove --window " + window("Statistik - Priklop") + " 166 18 click 1 key End shift+Home type Tester");
+			// Closes a refusal box with Return and waits until it is gone and the dialog takes clicks again.
+			Action closeBox = () => PumpUntil(() => {
 				xdo("key Return");
-				PumpUntil(() => Globals.Statistic != null);
+				PumpUntil(() => box().Length == 0, 3);
+				return box().Length == 0;
+			}, 20);
+			try {
+				app = Start("mono", "\"" + Path.Combine(bin, "SELVIVEX.exe") + "\" statistik", "HOME", home, "TMPDIR", Path.Combine(home, "tmp"), "MONO_IOMAP", "all", screen[0], screen[1]);
+				string w = "";
+				PumpUntil(() => (w = find("ZalvoLix - Statistik, .*")).Length > 0, 60);
+				Assert.True(w.Length > 0, "no statistics window");
+				// Statistik > Poveži z zapisnikarjem; the name, and the address that the config names.
+				string link = open("mousemove --window " + w + " 47 14 click 1 sleep 0.5 mousemove --window " + w + " 131 40 click 1", "Statistik - Priklop");
+				xdo("mousemove --window " + link + " 166 18 click 1 key End shift+Home type Tester");
+				xdo("key Return");
+				PumpUntil(() => Globals.Statistic != null, 30);
 				Assert.Equal("Tester", Ctl<LinkLabel>(main, "ll_StatisticsPeer").Text);
-				// Novak's row, "Strel na gol"; in the shot's dialog S9, the goal frame, Potrdi.
-				string shot = "";
+				// Novak's row, "Strel na gol" (again until the match has come and the dialog shows).
+				string shot = open("mousemove --window " + w + " 83 175 click 1 mousemove --window " + w + " 92 619 click 1", "Statistik - Strel");
+				// Potrdi with no goal position first: a refusal box comes, is closed, and the dialog stays.
+				xdo("mousemove --window " + shot + " 343 679 click 1");
+				PumpUntil(() => box().Length > 0, 20);
+				Assert.NotEqual("", box());
+				closeBox();
+				Assert.Equal(shot, find("Statistik - Strel"));
+				// S9, the goal frame, Potrdi: clicks that came while the dialog was still disabled
+				// after the box bring the box again, and are then repeated.
 				PumpUntil(() => {
-					xdo("mousemove --window " + w + " 83 175 click 1 mousemove --window " + w + " 92 619 click 1");
-					return (shot = xdo("search --onlyvisible --name \"^Statistik - Strel$\"")).Length > 0;
-				});
-				// Potrdi with no goal position first: the refusal box is closed and the dialog stays.
-				xdo("mousemove --window " + shot + " 343 679 click 1 sleep 1 key Return sleep 1");
-				Assert.Equal(shot, xdo("search --onlyvisible --name \"^Statistik - Strel$\""));
-				xdo("mousemove --window " + shot + " 180 374 click 1 mousemove --window " + shot + " 279 495 click 1 mousemove --window " + shot + " 343 679 click 1");
-				PumpUntil(() => m.Events.Items.Count(e => e.GetEventType() == (int)aEvent.Type.PlayerAttack) == 2);
+					xdo("mousemove --window " + shot + " 180 374 click 1 mousemove --window " + shot + " 279 495 click 1 mousemove --window " + shot + " 343 679 click 1");
+					PumpUntil(() => find("Statistik - Strel").Length == 0 || box().Length > 0, 5);
+					if (box().Length > 0)
+						closeBox();
+					return find("Statistik - Strel").Length == 0;
+				}, 60);
+				PumpUntil(() => m.Events.Items.Count(e => e.GetEventType() == (int)aEvent.Type.PlayerAttack) == 2, 30);
 				PlayerEvent added = (PlayerEvent)m.Events.Items.Last(e => e.GetEventType() == (int)aEvent.Type.PlayerAttack);
 				Assert.Equal(PlayerEvent.ShotPositionType.Shot9mCenter, added.ShotPosition);
 				Assert.Equal(((int)aEvent.Type.PlayerAttack).ToString(), Column("tip", added.Id));
 			} finally {
 				if (app != null && !app.HasExited)
 					app.Kill();
-				x.Kill();
+				// Ended with TERM, Xvfb frees its display (its lock file) again.
+				Start("kill", x.Id.ToString()).WaitForExit(5000);
+				x.WaitForExit(5000);
 				main.Dispose();
 			}
 		}

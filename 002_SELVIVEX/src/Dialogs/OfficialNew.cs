@@ -106,7 +106,6 @@ namespace SELVIVEX.Dialogs
             this.txt_License.Name = "txt_License";
             this.txt_License.Size = new Size(96, 20);
             this.txt_License.TabIndex = 1;
-            this.btn_Submit.DialogResult = DialogResult.OK;
             this.btn_Submit.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0xee);
             this.btn_Submit.Location = new Point(256, 96);
             this.btn_Submit.Name = "btn_Submit";

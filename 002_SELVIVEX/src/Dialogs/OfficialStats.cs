@@ -161,7 +161,6 @@ namespace SELVIVEX.Dialogs
             this.rb_Diskvalifikacija.Size = new Size(124, 20);
             this.rb_Diskvalifikacija.Name = "rb_Diskvalifikacija";
             this.rb_Diskvalifikacija.Text = "Diskvalifikacija";
-            this.btn_Submit.DialogResult = DialogResult.OK;
             this.btn_Submit.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0xee);
             this.btn_Submit.Location = new Point(256, 144);
             this.btn_Submit.Name = "btn_Submit";

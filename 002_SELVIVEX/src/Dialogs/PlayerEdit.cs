@@ -178,7 +178,6 @@ namespace SELVIVEX.Dialogs
             this.cb_Captain.Name = "cb_Captain";
             this.cb_Captain.TabIndex = 5;
             this.cb_Captain.Text = "Kapetan";
-            this.btn_Submit.DialogResult = DialogResult.OK;
             this.btn_Submit.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0xee);
             this.btn_Submit.Location = new Point(256, 152);
             this.btn_Submit.Name = "btn_Submit";

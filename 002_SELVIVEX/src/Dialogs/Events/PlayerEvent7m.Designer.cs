@@ -305,7 +305,6 @@ namespace SELVIVEX.Dialogs.Events
             // 
             // btn_Submit
             // 
-            this.btn_Submit.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btn_Submit.Image = ((System.Drawing.Image)(resources.GetObject("btn_Submit.Image")));
             this.btn_Submit.Location = new System.Drawing.Point(256, 304);
             this.btn_Submit.Name = "btn_Submit";

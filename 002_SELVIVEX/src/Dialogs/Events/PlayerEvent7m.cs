@@ -154,8 +154,8 @@ namespace SELVIVEX.Dialogs.Events
                         )
                 {
                     MessageBox.Show("Označi pozicijo strela!");
-                    // btn_Submit carries DialogResult.OK, which would close the form even after
-                    // this return. Resetting it to None keeps the dialog open.
+                    // The dialog stays open (btn_Submit carries no DialogResult: on Mono one
+                    // closes the dialog even when reset to None).
                     this.DialogResult = DialogResult.None;
                     return;
                 }
@@ -238,7 +238,7 @@ namespace SELVIVEX.Dialogs.Events
             {
                 Globals.CurrentMatch.RefreshScore();
             }
-            this.Close();
+            this.DialogResult = DialogResult.OK;
         }
         #endregion radio button double click
 
