@@ -587,6 +587,21 @@ namespace Tests.Selvivex
 		}
 
 		[Fact]
+		public void About_ShowsTheAssemblyAttributesVersionAndUser()
+		{
+			// Behind the licence check: the user's name that an activation would have given.
+			Globals.Activation.Set(new ActivationData(ActivationData.DataType.Activation, "tester", "", ""));
+			try {
+				Do("cmdAbout_Click");
+			} finally {
+				Globals.Activation = new Activation();
+			}
+			Assert.StartsWith("ZalvoLix - Zapisnikar\n\n", messages.Single());
+			Assert.Contains("DALVOTIA", messages[0]);
+			Assert.EndsWith("Verzija: 1.0.0.0\n\nUporabnik: tester", messages[0]);
+		}
+
+		[Fact]
 		public void MyMatches_OpensTheChosenMatchInTheWindow()
 		{
 			Match.Blank("Celje", "Koper", Match.GenderType.Male, Match.MatchType.League, Match.TeamType.Clani);
