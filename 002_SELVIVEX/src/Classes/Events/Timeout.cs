@@ -68,38 +68,14 @@ namespace SELVIVEX.Classes.Events
             return new TeamTimeout(this.EventType, Team);
         }
 
-        /// <summary>
-        /// The row id is read on the same connection before Close.
-        /// </summary>
         public int Save()
         {
-            Sqlite db = new Sqlite(DbParams.CurrentMatch());
-            db.ExecuteNonQuery("INSERT INTO Dogodki (tip, sekunda) VALUES (@tip, @sekunda)",
-                new SQLiteParameter("@tip", (int)this.EventType), new SQLiteParameter("@sekunda", this.Seconds));
-            this.Id = ValtaVik.Common.CheckNum(db.ExecuteScalar("SELECT last_insert_rowid()"), 0);
-            db.Close();
-            return this.Id;
+            return SaveTypeAndSecond();
         }
 
-        /// <summary>
-        /// Only the second changes. The statistics app sends the change only when
-        /// CanStatisticEdit is set.
-        /// </summary>
         public void Update()
         {
-            if (Globals.ApplicationType == Globals.ApplicationTypeEnum.StatisticsApp)
-            {
-                if (this.CanStatisticEdit)
-                {
-                    CommStatisticsApp.SendEventUpdate(this);
-                }
-                return;
-            }
-            Sqlite db = new Sqlite(DbParams.CurrentMatch());
-            db.ExecuteNonQuery("UPDATE Dogodki SET sekunda=@sekunda WHERE id=@id",
-                new SQLiteParameter("@sekunda", this.Seconds), new SQLiteParameter("@id", this.Id));
-            db.Close();
-            Globals.CurrentMatch.Events.EventsPosition++;
+            UpdateSecond();
         }
 
         /// <summary>

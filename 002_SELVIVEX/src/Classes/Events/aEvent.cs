@@ -106,6 +106,41 @@ namespace SELVIVEX.Classes.Events
         }
 
         /// <summary>
+        /// Saves a row of only the type and the second (period and timeout events). The row id
+        /// is read on the same connection before Close.
+        /// </summary>
+        protected int SaveTypeAndSecond()
+        {
+            Sqlite db = new Sqlite(DbParams.CurrentMatch());
+            db.ExecuteNonQuery("INSERT INTO Dogodki (tip, sekunda) VALUES (@tip, @sekunda)",
+                new SQLiteParameter("@tip", (int)this.EventType), new SQLiteParameter("@sekunda", this.Seconds));
+            this.Id = ValtaVik.Common.CheckNum(db.ExecuteScalar("SELECT last_insert_rowid()"), 0);
+            db.Close();
+            return this.Id;
+        }
+
+        /// <summary>
+        /// Only the second changes. The statistics app sends the change only when
+        /// CanStatisticEdit is set.
+        /// </summary>
+        protected void UpdateSecond()
+        {
+            if (Globals.ApplicationType == Globals.ApplicationTypeEnum.StatisticsApp)
+            {
+                if (((iEvent)this).CanStatisticEdit)
+                {
+                    CommStatisticsApp.SendEventUpdate((iEvent)this);
+                }
+                return;
+            }
+            Sqlite db = new Sqlite(DbParams.CurrentMatch());
+            db.ExecuteNonQuery("UPDATE Dogodki SET sekunda=@sekunda WHERE id=@id",
+                new SQLiteParameter("@sekunda", this.Seconds), new SQLiteParameter("@id", this.Id));
+            db.Close();
+            Globals.CurrentMatch.Events.EventsPosition++;
+        }
+
+        /// <summary>
         /// Builds the event of a Dogodki row by its type. Returns null for an unknown type or a
         /// missing row.
         /// </summary>
