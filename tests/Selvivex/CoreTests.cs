@@ -65,7 +65,6 @@ namespace Tests.Selvivex
 			m.Events.Add(new Stop());
 			Globals.Time = new Time(Time.PeriodName.Half2);
 			m.Events.Add(new Start());
-			m.SetPeriod(Time.PeriodName.Half2);
 			guest.AddGoal(2000);
 			home.AddSevenMeters(2100, true);
 			guest.AddSevenMeters(2150, false);

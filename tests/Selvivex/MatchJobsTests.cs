@@ -375,6 +375,11 @@ namespace Tests.Selvivex
 			Do("btn_Time_Click");
 			Assert.Equal("Začetek", Text(w, "btn_Time"));
 			Assert.Equal(new[] { "Najprej nastavi aktivna vratarja.\nKlikni na vratarja in nato pritisni na gumb 'Aktivni vratar'.", "Nova perioda se ne more začeti, ker prejšnja ni zaključena!" }, messages);
+
+			Do("btn_2polcas_Click");
+			Do("btn_Time_Click");
+			Assert.Equal(Time.PeriodName.Half2, m.LastPeriod);
+			Assert.True(F<Label>(w, "lbl_ResultPolcas").Visible);
 		}
 
 		[Fact]

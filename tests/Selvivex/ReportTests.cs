@@ -51,7 +51,6 @@ namespace Tests.Selvivex
 			m.Events.Add(new PlayerEvent(bor, 2230, aEvent.Type.PlayerGoal, true));
 			m.Events.Add(new Timeout(aEvent.Type.TimeoutB21, 2400));
 			m.LoadEvents();
-			m.SetPeriod(m.FindLastPeriod());
 			m.LoadHomePlayers();
 			m.LoadGuestPlayers();
 			m.LoadHomeOfficials();

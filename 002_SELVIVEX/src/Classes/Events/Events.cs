@@ -220,7 +220,7 @@ namespace SELVIVEX.Classes.Events
         }
 
         /// <summary>
-        /// Keeps the score and the timeouts of the current match in line with its events.
+        /// Keeps the score, the timeouts and the period of the current match in line with its events.
         /// </summary>
         private void RefreshMatch(iEvent evt)
         {
@@ -236,6 +236,10 @@ namespace SELVIVEX.Classes.Events
             if (evt == null || evt is Timeout)
             {
                 m.Timeouts.Refresh();
+            }
+            if (evt is Start)
+            {
+                m.SetPeriod(m.FindLastPeriod());
             }
         }
 
