@@ -300,30 +300,8 @@ namespace SELVIVEX
 			this.ToggleLiveStats();
 		}
 
-		/// <summary>
-		/// With a match open: + and - move the clock a minute, F2 opens TimeJump.
-		/// </summary>
 		void Form1_KeyDown(object sender, KeyEventArgs e)
 		{
-			if (Globals.CurrentMatch == null || !this.pnl_Main.Visible || !this.pnl_Main.Enabled) {
-				return;
-			}
-			switch (e.KeyCode) {
-				case Keys.Add:
-				case Keys.Oemplus:
-					this.MoveClockMinute(1);
-					e.Handled = true;
-					break;
-				case Keys.Subtract:
-				case Keys.OemMinus:
-					this.MoveClockMinute(-1);
-					e.Handled = true;
-					break;
-				case Keys.F2:
-					this.pb_Time_Click(sender, e);
-					e.Handled = true;
-					break;
-			}
 		}
 	}
 }

@@ -1730,6 +1730,7 @@ namespace SELVIVEX
             this.lbl_Time.TabIndex = 11;
             this.lbl_Time.Text = "00:00";
             this.lbl_Time.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.lbl_Time.Click += new System.EventHandler(this.pb_Time_Click);
             // 
             // btn_DelegatNew
             // 

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests.Selvivex
 {
 	/// <summary>
-	/// The match list, new-match, place, notice, clock, Infostat and activation dialogs, built
+	/// The match list, new-match, place, notice, Infostat and activation dialogs, built
 	/// directly (behind the licence check), filled and confirmed as a user would.
 	/// </summary>
 	[Collection("Selvivex")]
@@ -185,23 +185,6 @@ namespace Tests.Selvivex
 			});
 
 			Assert.Equal("Pozen začetek", Match.Load(m.Id).Data["opomba"]);
-		}
-
-		[Theory]
-		[InlineData(Time.PeriodName.Half1, 12, 34, 754)]
-		[InlineData(Time.PeriodName.Half1, 30, 59, 1800)]
-		public void TimeJump_MovesTheClockInsideThePeriod(Time.PeriodName period, int minute, int second, int expected)
-		{
-			Globals.CurrentMatch = Blank("Celje", "Koper");
-			Globals.Time = new Time(period);
-			Assert.Equal(DialogResult.OK, Run(new TimeJump(), f =>
-			{
-				C<NumericUpDown>(f, "num_Minute").Value = minute;
-				C<NumericUpDown>(f, "num_Second").Value = second;
-				Click(f, "btn_Submit");
-			}));
-			Assert.Equal(expected, Globals.Time.SecondsFromStart);
-			Assert.Equal(period, Globals.Time.Period);
 		}
 
 		[Fact]

@@ -382,6 +382,27 @@ namespace Tests.Selvivex
 			Assert.True(F<Label>(w, "lbl_ResultPolcas").Visible);
 		}
 
+		[Theory]
+		[InlineData(12, 34, 754, "12:34")]
+		[InlineData(30, 59, 1800, "30:00")]
+		public void TimeJump_FromAClickOnTheClock_MovesItInsideThePeriod(int minute, int second, int expected, string shown)
+		{
+			Player home, keeper, guestKeeper;
+			Shown(out home, out keeper, out guestKeeper);
+			Do("btn_1polcas_Click");
+			dialogs["TimeJump"] = f =>
+			{
+				C<NumericUpDown>(f, "num_Minute").Value = minute;
+				C<NumericUpDown>(f, "num_Second").Value = second;
+				C<Button>(f, "btn_Submit").PerformClick();
+			};
+			deadline = DateTime.Now.AddSeconds(20);
+			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(F<Label>(w, "lbl_Time"), new object[] { EventArgs.Empty });
+			Assert.Equal(expected, Globals.Time.SecondsFromStart);
+			Assert.Equal(Time.PeriodName.Half1, Globals.Time.Period);
+			Assert.Equal(shown, Text(w, "lbl_Time"));
+		}
+
 		[Fact]
 		public void ActiveGoalkeeper_IsLoggedAndHisRowTurnsGreen()
 		{
