@@ -127,12 +127,7 @@ namespace SELVIVEX.Classes
             DataTable dt = cb.DataSource as DataTable;
             if (dt == null)
             {
-                DataView dv = cb.DataSource as DataView;
-                if (dv == null)
-                {
-                    return -1;
-                }
-                dt = dv.ToTable();
+                return -1;
             }
 
             for (int i = 0; i < dt.Rows.Count; i++)

@@ -7,8 +7,7 @@ namespace SELVIVEX.Classes
 {
     /// <summary>
     /// One connection to a match or main database file (System.Data.SQLite). The connection opens
-    /// on first use and stays open until Close. "begin" and "end" passed to ExecuteNonQuery open
-    /// and commit a transaction on this connection.
+    /// on first use and stays open until Close.
     /// </summary>
     public class Sqlite
     {
@@ -103,16 +102,7 @@ namespace SELVIVEX.Classes
 
         private SQLiteCommand Command(string query, SQLiteParameter[] parameters)
         {
-            string q = query.Trim();
-            if (q.Equals("begin", StringComparison.OrdinalIgnoreCase))
-            {
-                q = "BEGIN TRANSACTION";
-            }
-            else if (q.Equals("end", StringComparison.OrdinalIgnoreCase))
-            {
-                q = "COMMIT TRANSACTION";
-            }
-            SQLiteCommand cmd = new SQLiteCommand(q, Connection);
+            SQLiteCommand cmd = new SQLiteCommand(query, Connection);
             if (parameters != null)
             {
                 cmd.Parameters.AddRange(parameters);

@@ -15,10 +15,6 @@ namespace Library.Forms
         private PropertyDescriptor sortProperty;
         private ListSortDirection sortDirection = ListSortDirection.Ascending;
 
-        public SortableBindingList()
-        {
-        }
-
         public SortableBindingList(List<T> list) : base(list)
         {
         }

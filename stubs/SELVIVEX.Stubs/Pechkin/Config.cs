@@ -71,32 +71,13 @@ namespace Pechkin
             if (this.lossless == false) { a.Add("--no-pdf-compression"); }
             if (this.outline.HasValue) { a.Add(this.outline.Value ? "--outline" : "--no-outline"); }
             a.Add("--orientation"); a.Add(this.landscape ? "Landscape" : "Portrait");
-            a.Add("--page-size"); a.Add(PaperName(this.paper));
+            a.Add("--page-size"); a.Add(this.paper.ToString());
             return a;
         }
 
         private static string Millimetres(int hundredthsOfInch)
         {
             return (hundredthsOfInch * 0.254).ToString("0.##", CultureInfo.InvariantCulture) + "mm";
-        }
-
-        /// <summary>The paper names that wkhtmltopdf knows; any other kind prints on A4.</summary>
-        private static string PaperName(PaperKind kind)
-        {
-            switch (kind)
-            {
-                case PaperKind.A3: return "A3";
-                case PaperKind.A5: return "A5";
-                case PaperKind.B4: return "B4";
-                case PaperKind.B5: return "B5";
-                case PaperKind.Letter: return "Letter";
-                case PaperKind.Legal: return "Legal";
-                case PaperKind.Executive: return "Executive";
-                case PaperKind.Folio: return "Folio";
-                case PaperKind.Ledger: return "Ledger";
-                case PaperKind.Tabloid: return "Tabloid";
-                default: return "A4";
-            }
         }
     }
 

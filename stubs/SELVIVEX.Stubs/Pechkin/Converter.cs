@@ -33,44 +33,15 @@ namespace Pechkin
 
     public static class Factory
     {
-        private static readonly object Gate = new object();
-        private static string program;
-
-        /// <summary>True: one conversion at a time in this process (the others wait).</summary>
+        /// <summary>One conversion at a time in this process (the others wait).</summary>
         public static bool UseSynchronization { get; set; }
 
-        /// <summary>
-        /// True: the converter program is looked up on PATH at every Create; false: once for the
-        /// process.
-        /// </summary>
+        /// <summary>wkhtmltopdf is started from PATH at every conversion.</summary>
         public static bool UseDynamicLoading { get; set; }
 
         public static IPechkin Create(GlobalConfig config)
         {
-            if (config == null)
-            {
-                throw new ArgumentNullException("config");
-            }
-            if (UseDynamicLoading || program == null)
-            {
-                program = FindProgram();
-            }
-            return new Converter(config, program, UseSynchronization ? Gate : new object());
-        }
-
-        /// <summary>wkhtmltopdf on PATH; the bare name when it is not there (Start then fails).</summary>
-        private static string FindProgram()
-        {
-            string name = Path.DirectorySeparatorChar == '\\' ? "wkhtmltopdf.exe" : "wkhtmltopdf";
-            string path = Environment.GetEnvironmentVariable("PATH") ?? String.Empty;
-            foreach (string dir in path.Split(Path.PathSeparator))
-            {
-                if (dir.Length > 0 && File.Exists(Path.Combine(dir, name)))
-                {
-                    return Path.Combine(dir, name);
-                }
-            }
-            return name;
+            return new Converter(config);
         }
     }
 
@@ -82,9 +53,10 @@ namespace Pechkin
         // Notes that this build of wkhtmltopdf ignores an option; they say nothing of the page.
         private static readonly Regex IgnoredSwitch = new Regex(@"The switch [^,]+, is not support using unpatched qt, and will be ignored\.");
 
+        private const string Program = "wkhtmltopdf";
+        private static readonly object Gate = new object();
+
         private readonly GlobalConfig config;
-        private readonly string program;
-        private readonly object gate;
         private string phaseDescription = String.Empty;
         private bool begun;
 
@@ -95,20 +67,14 @@ namespace Pechkin
         public event ProgressEventHandler ProgressChanged;
         public event FinishEventHandler Finished;
 
-        internal Converter(GlobalConfig config, string program, object gate)
+        internal Converter(GlobalConfig config)
         {
             this.config = config;
-            this.program = program;
-            this.gate = gate;
         }
 
         public byte[] Convert(ObjectConfig doc, string html)
         {
-            if (doc == null)
-            {
-                throw new ArgumentNullException("doc");
-            }
-            lock (this.gate)
+            lock (Gate)
             {
                 return this.Run(doc, html ?? String.Empty);
             }
@@ -130,7 +96,7 @@ namespace Pechkin
                 args.Add(input);
                 args.Add(output);
 
-                ProcessStartInfo psi = new ProcessStartInfo(this.program, Quote(args));
+                ProcessStartInfo psi = new ProcessStartInfo(Program, Quote(args));
                 psi.UseShellExecute = false;
                 psi.CreateNoWindow = true;
                 psi.RedirectStandardError = true;
@@ -176,7 +142,7 @@ namespace Pechkin
             catch (System.ComponentModel.Win32Exception e)
             {
                 // The program is not installed.
-                if (this.Error != null) this.Error(this, this.program + ": " + e.Message);
+                if (this.Error != null) this.Error(this, Program + ": " + e.Message);
                 if (this.Finished != null) this.Finished(this, false);
                 throw;
             }

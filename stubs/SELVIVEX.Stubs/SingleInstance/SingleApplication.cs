@@ -17,11 +17,6 @@ namespace SingleInstance
         /// </summary>
         public static bool Run()
         {
-            if (lockFile != null)
-            {
-                return true;
-            }
-
             Assembly entry = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
             string path = Path.Combine(Path.GetTempPath(),
                 entry.GetName().Name + "." + Environment.UserName + ".lock");
