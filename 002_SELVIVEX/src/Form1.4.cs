@@ -85,6 +85,12 @@ namespace SELVIVEX
 		}
 
 		/// <summary>
+		/// Action of the online service that returns one match as JSON (the shape that
+		/// Match.CreateFromJson reads).
+		/// </summary>
+		const string DownloadAction = "GetMatch";
+
+		/// <summary>
 		/// Downloads a match by its id from the online service and stores it as a waiting match.
 		/// </summary>
 		void importMatchToolStripMenuItem_Click(object sender, EventArgs e)
@@ -106,7 +112,7 @@ namespace SELVIVEX
 				Api api = new Api(Globals.Activation);
 				JObject data = new JObject();
 				data.Add("idTekma", idMatch);
-				string response = api.Request(FormMatches.DownloadAction, data);
+				string response = api.Request(DownloadAction, data);
 
 				// The old row goes only once the new match has arrived.
 				Match.Remove(idMatch);

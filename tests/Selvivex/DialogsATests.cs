@@ -242,20 +242,6 @@ namespace Tests.Selvivex
 		/// which this host lacks: the error shows and nothing changes.
 		/// </summary>
 		[Fact]
-		public void FormMatches_Download_ShowsTheErrorAndAddsNothing()
-		{
-			Run(new FormMatches(), f =>
-			{
-				Click(f, "btn_Download");
-				Assert.Equal("Vpiši številko tekme.", C<Label>(f, "lbl_Status").Text);
-				C<TextBox>(f, "txt_DownloadId").Text = "12345";
-				Click(f, "btn_Download");
-				Assert.StartsWith("Napaka pri prenosu tekme: ", C<Label>(f, "lbl_Status").Text);
-			});
-			Assert.Null(Scalar(DbParams.MainDb(), "SELECT id FROM Tekme"));
-		}
-
-		[Fact]
 		public void Infostat_SendsOnlySignedOffMatchAndKeepsStatusOnError()
 		{
 			Match m = Globals.CurrentMatch = Blank("Celje", "Koper");

@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using Newtonsoft.Json.Linq;
 using SELVIVEX.Classes;
 using ValtaVik;
 
@@ -12,17 +11,10 @@ namespace SELVIVEX.Dialogs
 {
     /// <summary>
     /// The list of matches in Main.db3 ("Moje tekme"). Opening one makes it the current match
-    /// (Globals.CurrentMatch); deleting one moves its folder to the trash path and drops its row;
-    /// a match can be downloaded from the online service (Api) by its Infostat id.
+    /// (Globals.CurrentMatch); deleting one moves its folder to the trash path and drops its row.
     /// </summary>
     public class FormMatches : Form
     {
-        /// <summary>
-        /// Action of the online service that returns one match as JSON (the shape that
-        /// Match.CreateFromJson reads).
-        /// </summary>
-        public const string DownloadAction = "GetMatch";
-
         private IContainer components = null;
         private DataGridView dgv_Matches;
         private DataGridViewTextBoxColumn col_Id;
@@ -34,11 +26,6 @@ namespace SELVIVEX.Dialogs
         private Button btn_Open;
         private Button btn_Delete;
         private Button btn_Cancel;
-        private GroupBox gb_Download;
-        private Label lbl_DownloadId;
-        private TextBox txt_DownloadId;
-        private Button btn_Download;
-        private Label lbl_Status;
 
         public FormMatches()
         {
@@ -119,74 +106,6 @@ namespace SELVIVEX.Dialogs
             LoadMatches();
         }
 
-        private void btn_Download_Click(object sender, EventArgs e)
-        {
-            int idRequested = Common.CheckNum(txt_DownloadId.Text, 0);
-            if (idRequested <= 0)
-            {
-                lbl_Status.Text = "Vpiši številko tekme.";
-                return;
-            }
-
-            lbl_Status.Text = "Prenašam tekmo ...";
-            lbl_Status.Refresh();
-            Cursor = Cursors.WaitCursor;
-            JObject json;
-            try
-            {
-                Api api = new Api(Globals.Activation);
-                JObject data = new JObject();
-                data.Add("idTekma", idRequested);
-                json = JObject.Parse(api.Request(DownloadAction, data));
-            }
-            catch (ApiErrorException ex)
-            {
-                lbl_Status.Text = "Strežnik je zavrnil prenos: " + ex.Message;
-                return;
-            }
-            catch (Exception ex)
-            {
-                lbl_Status.Text = "Napaka pri prenosu tekme: " + ex.Message;
-                return;
-            }
-            finally
-            {
-                Cursor = Cursors.Default;
-            }
-
-            int idMatch = json["tekma"] is JArray && ((JArray)json["tekma"]).Count > 0 ? Common.CheckNum(json["tekma"][0]["idTekma"], 0) : 0;
-            if (idMatch == 0)
-            {
-                lbl_Status.Text = "Prenesena tekma nima pravih podatkov.";
-                return;
-            }
-            if (Match.Exists(idMatch))
-            {
-                if (Globals.CurrentMatch != null && Globals.CurrentMatch.Id == idMatch)
-                {
-                    lbl_Status.Text = "Tekma je odprta, zato je ni mogoče prenesti znova.";
-                    return;
-                }
-                if (MessageBox.Show("Tekma je že na seznamu. Jo želite prenesti znova? Obstoječi podatki bodo nadomeščeni.", "Prenos tekme", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-                {
-                    lbl_Status.Text = "";
-                    return;
-                }
-            }
-            // CreateFromJson adds a new row, so the old row goes first; its folder is moved aside.
-            Match.Remove(idMatch);
-            if (!Match.CreateFromJson(json))
-            {
-                lbl_Status.Text = "Tekme ni bilo mogoče shraniti.";
-            }
-            else
-            {
-                lbl_Status.Text = "Tekma je prenesena.";
-                txt_DownloadId.Text = "";
-            }
-            LoadMatches();
-        }
-
         private void btn_Cancel_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.Cancel;
@@ -225,13 +144,7 @@ namespace SELVIVEX.Dialogs
             this.btn_Open = new Button();
             this.btn_Delete = new Button();
             this.btn_Cancel = new Button();
-            this.gb_Download = new GroupBox();
-            this.lbl_DownloadId = new Label();
-            this.txt_DownloadId = new TextBox();
-            this.btn_Download = new Button();
-            this.lbl_Status = new Label();
             ((ISupportInitialize)(this.dgv_Matches)).BeginInit();
-            this.gb_Download.SuspendLayout();
             this.SuspendLayout();
             // 
             // dgv_Matches
@@ -281,60 +194,16 @@ namespace SELVIVEX.Dialogs
             this.btn_Cancel.UseVisualStyleBackColor = true;
             this.btn_Cancel.Click += new EventHandler(this.btn_Cancel_Click);
             // 
-            // gb_Download
-            // 
-            this.gb_Download.Controls.Add(this.lbl_DownloadId);
-            this.gb_Download.Controls.Add(this.txt_DownloadId);
-            this.gb_Download.Controls.Add(this.btn_Download);
-            this.gb_Download.Location = new Point(8, 336);
-            this.gb_Download.Name = "gb_Download";
-            this.gb_Download.Size = new Size(720, 56);
-            this.gb_Download.TabStop = false;
-            this.gb_Download.Text = "Prenos tekme z Infostata";
-            // 
-            // lbl_DownloadId
-            // 
-            this.lbl_DownloadId.AutoSize = true;
-            this.lbl_DownloadId.Location = new Point(8, 24);
-            this.lbl_DownloadId.Name = "lbl_DownloadId";
-            this.lbl_DownloadId.Text = "Številka tekme:";
-            // 
-            // txt_DownloadId
-            // 
-            this.txt_DownloadId.Location = new Point(104, 20);
-            this.txt_DownloadId.Name = "txt_DownloadId";
-            this.txt_DownloadId.Size = new Size(120, 20);
-            this.txt_DownloadId.TabIndex = 0;
-            // 
-            // btn_Download
-            // 
-            this.btn_Download.Location = new Point(232, 16);
-            this.btn_Download.Name = "btn_Download";
-            this.btn_Download.Size = new Size(80, 28);
-            this.btn_Download.TabIndex = 1;
-            this.btn_Download.Text = "Prenesi";
-            this.btn_Download.UseVisualStyleBackColor = true;
-            this.btn_Download.Click += new EventHandler(this.btn_Download_Click);
-            // 
-            // lbl_Status
-            // 
-            this.lbl_Status.ForeColor = Color.DarkRed;
-            this.lbl_Status.Location = new Point(8, 400);
-            this.lbl_Status.Name = "lbl_Status";
-            this.lbl_Status.Size = new Size(720, 20);
-            // 
             // FormMatches
             // 
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.CancelButton = this.btn_Cancel;
-            this.ClientSize = new Size(736, 428);
+            this.ClientSize = new Size(736, 336);
             this.Controls.Add(this.dgv_Matches);
             this.Controls.Add(this.btn_Open);
             this.Controls.Add(this.btn_Delete);
             this.Controls.Add(this.btn_Cancel);
-            this.Controls.Add(this.gb_Download);
-            this.Controls.Add(this.lbl_Status);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -343,8 +212,6 @@ namespace SELVIVEX.Dialogs
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Moje tekme";
             ((ISupportInitialize)(this.dgv_Matches)).EndInit();
-            this.gb_Download.ResumeLayout(false);
-            this.gb_Download.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
