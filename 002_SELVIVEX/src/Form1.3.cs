@@ -431,7 +431,7 @@ namespace SELVIVEX
 		
 		void podatkiZaStatistikaToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (!NetworkInterface.GetIsNetworkAvailable() || StatisticParameters.LocalIPAddress().Length == 0)
+			if (!NetworkInterface.GetIsNetworkAvailable())
 			{
 				MessageBox.Show("Najprej morate povezati računalnika s kablom!");
 				return;

@@ -44,19 +44,12 @@ namespace SELVIVEX
         private TextBox txt_Msg;
         private Button btn_SendMsg;
 
-        /// <summary>
-        /// The ports a listener was started on: a second window on the same port does not try to
-        /// bind it again.
-        /// </summary>
-        private static HashSet<int> serverPorts = new HashSet<int>();
-
         public FormStatistics()
         {
             InitializeComponent();
             this.Text = "ZalvoLix - Statistik, " + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
-            if (serverPorts.Add(Globals.StatisticsAppServerPort))
-                CommStatisticsApp.CreateServer();
+            CommStatisticsApp.CreateServer();
 
             this.DisplayMainPannel();
         }

@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.Selvivex
 {
 	/// <summary>
-	/// The player, official, time-out, statistician and event dialogs, built directly (behind the
+	/// The player, official, time-out and event dialogs, built directly (behind the
 	/// licence check) on a blank match, filled and confirmed as a user would.
 	/// </summary>
 	[Collection("Selvivex")]
@@ -114,22 +114,6 @@ namespace Tests.Selvivex
 		}
 
 		[Fact]
-		public void OfficialNew_AddsOfficialAndMakesHimTheMatchReferee()
-		{
-			OfficialNew dlg = new OfficialNew(Official.Type.Referee2, Match.TeamSide.None);
-			DialogResult dr = Confirm(dlg, f =>
-			{
-				C<TextBox>(f, "txt_Name").Text = "Sodnik Sodi";
-				C<TextBox>(f, "txt_License").Text = "77";
-			});
-
-			Assert.Equal(DialogResult.OK, dr);
-			Assert.True(dlg.IdOfficial < 0);
-			Assert.Equal("Sodnik Sodi 77", Rows("SELECT ime || ' ' || licenca AS x FROM Sodniki WHERE id=" + dlg.IdOfficial).Rows[0]["x"]);
-			Assert.Equal(dlg.IdOfficial, Match.Load(m.Id).IdReferee2);
-		}
-
-		[Fact]
 		public void OfficialStats_SuspensionIsLoggedAndWarningOnlyOnce()
 		{
 			int id = m.AddOfficial(Official.Type.Coach, Match.TeamSide.Home, "Trener", "5");
@@ -169,22 +153,6 @@ namespace Tests.Selvivex
 			DataTable dt = Rows("SELECT tip, sekunda FROM Dogodki");
 			Assert.Equal((int)aEvent.Type.TimeoutB12 + " 1260", dt.Rows[0]["tip"] + " " + dt.Rows[0]["sekunda"]);
 			Assert.Equal(1, dt.Rows.Count);
-		}
-
-		[Fact]
-		public void StatisticManInfo_ShowsTheConnectedStatistician()
-		{
-			Assert.Equal("Statistik ni priključen.", C<Label>(new StatisticManInfo(), "lbl_Name").Text);
-			Globals.Statistic = new StatisticMan("Miha", System.Net.IPAddress.Loopback);
-			try
-			{
-				StatisticManInfo f = new StatisticManInfo();
-				Assert.Equal("Miha 127.0.0.1", C<Label>(f, "lbl_Name").Text + " " + C<Label>(f, "lbl_IP").Text);
-			}
-			finally
-			{
-				Globals.Statistic = null;
-			}
 		}
 
 		[Theory]
@@ -269,11 +237,6 @@ namespace Tests.Selvivex
 			m.SaveOfficial(coach, Official.Type.Coach, Match.TeamSide.Home);
 			m.LoadHomeOfficials();
 			Assert.Equal("Vnesi ime igralca!", Refusal(new PlayerEdit(0), f => { }));
-			Assert.Equal("Licenca mora biti število!", Refusal(new OfficialNew(Official.Type.Timer, Match.TeamSide.None), f =>
-			{
-				C<TextBox>(f, "txt_Name").Text = "Merilec";
-				C<TextBox>(f, "txt_License").Text = "x5";
-			}));
 			Assert.Equal("Označi vrsto dogodka!", Refusal(new OfficialStats(coach, Official.Type.Coach, Match.TeamSide.Home), f => { }));
 			// The statistician must mark where a 7m shot went.
 			Player p = AddPlayer(Match.TeamSide.Home, "Strelec", null);

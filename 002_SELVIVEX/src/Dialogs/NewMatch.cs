@@ -105,21 +105,13 @@ namespace SELVIVEX.Dialogs
             Match.GenderType gender = (Match.GenderType)((Item)cbox_Gender.SelectedItem).Key;
             Match.TeamType teamType = (Match.TeamType)((Item)cbox_TeamType.SelectedItem).Key;
 
-            try
+            if (isNew)
             {
-                if (isNew)
-                {
-                    Globals.CurrentMatch = Match.Blank(home, guest, gender, matchType, teamType);
-                }
-                else
-                {
-                    Globals.CurrentMatch.SetCustomMatchData(home, guest, gender, matchType, teamType);
-                }
+                Globals.CurrentMatch = Match.Blank(home, guest, gender, matchType, teamType);
             }
-            catch (Exception ex)
+            else
             {
-                MessageBox.Show("Napaka pri shranjevanju tekme!\n" + ex.Message, "Napaka");
-                return;
+                Globals.CurrentMatch.SetCustomMatchData(home, guest, gender, matchType, teamType);
             }
 
             this.DialogResult = DialogResult.OK;

@@ -1,7 +1,6 @@
 namespace SELVIVEX.Dialogs
 {
     using SELVIVEX.Classes;
-    using ValtaVik;
     using System;
     using System.ComponentModel;
     using System.Drawing;
@@ -47,12 +46,6 @@ namespace SELVIVEX.Dialogs
             if (name.Length == 0)
             {
                 MessageBox.Show("Vnesi ime in priimek!", "Informacija", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                base.DialogResult = DialogResult.None;
-                return;
-            }
-            if (license.Length > 0 && Common.CheckNum(license, -1) < 0)
-            {
-                MessageBox.Show("Licenca mora biti število!", "Informacija", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 base.DialogResult = DialogResult.None;
                 return;
             }

@@ -20,7 +20,7 @@ namespace SELVIVEX.Dialogs
         /// The IPv4 addresses of this computer's connected network cards, one a line; empty with
         /// no network (the host name alone names only the loopback address there).
         /// </summary>
-        public static string LocalIPAddress()
+        public string LocalIPAddress()
         {
             string result = "";
             foreach (System.Net.NetworkInformation.NetworkInterface n in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
