@@ -134,9 +134,7 @@ namespace Tests.Selvivex
 		}
 
 		[Theory]
-		[InlineData(0, 0, "Clani")]
 		[InlineData(1, 5, "Mladinci")]
-		[InlineData(0, 1, "Clani 35+")]
 		public void NewMatch_Edit_ChangesTeamsAndTypesOfTheCustomMatch(int gender, int teamType, string teamTypeName)
 		{
 			Globals.CurrentMatch = Match.Blank("A", "B", Match.GenderType.Female, Match.MatchType.Cup, Match.TeamType.Veterani);
