@@ -21,6 +21,10 @@ namespace Tests.ValtaVik
 			Assert.Equal(2, doc.SelectNodes("//ul//li").Count);
 			Assert.False(doc.SelectSingleNode("//br").HasChildNodes);
 			Assert.Contains("three & four", doc.DocumentElement.InnerText);
+			doc.LoadXml(new XmlF().HtmlToXmlString("<div><p>a<p>b<br><img src=x.png><ul><li>x<li>y</ul></div>", ""));
+			Assert.Equal(2, doc.SelectNodes("//div/p").Count);
+			Assert.Equal(2, doc.SelectNodes("//ul/li").Count);
+			Assert.False(doc.SelectSingleNode("//img").HasChildNodes);
 		}
 
 		[Fact]

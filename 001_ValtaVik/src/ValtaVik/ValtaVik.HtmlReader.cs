@@ -22,13 +22,24 @@ namespace ValtaVik {
 		public HtmlReader(TextReader reader) {                                
 			InputStream = reader;
 			DocType     = "HTML";
+			Dtd         = HtmlDtd(NameTable);
 		}
 		
 		public HtmlReader(string content) {                                
 			InputStream = new StringReader(content);
 			DocType     = "HTML";
+			Dtd         = HtmlDtd(NameTable);
 		}
 		
+		/// <summary>
+		///		SgmlReader's own HTML DTD: the package holds it as "Html.dtd", where the reader doesn't look.
+		///		Left unnamed, so the reader adds no &lt;html&gt; around the callers' own root element.
+		/// </summary>
+		public static SgmlDtd HtmlDtd(XmlNameTable nameTable) {
+			using (StreamReader dtd = new StreamReader(typeof(SgmlReader).Assembly.GetManifestResourceStream("Html.dtd")))
+				return SgmlDtd.Parse(null, null, dtd, null, null, nameTable);
+		}
+
 		/// <summary>
 		///		Read the next node from the stream.
 		/// </summary>

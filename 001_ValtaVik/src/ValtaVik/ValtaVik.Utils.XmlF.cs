@@ -581,6 +581,7 @@ namespace ValtaVik
 			StringReader sr = new StringReader(html);
 			SgmlReader reader = new SgmlReader();
 			reader.DocType = "HTML";
+			reader.Dtd = HtmlReader.HtmlDtd(reader.NameTable);
 			reader.WhitespaceHandling = WhitespaceHandling.None;
 			// Element names come out in lower case; whitespace-only text is dropped by the reader.
 			reader.CaseFolding = CaseFolding.ToLower;

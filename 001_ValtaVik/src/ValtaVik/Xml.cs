@@ -608,6 +608,7 @@ namespace ValtaVik
             // resulting document uses lowercase element names.
             SgmlReader sr = new SgmlReader();
             sr.DocType = "HTML";
+            sr.Dtd = HtmlReader.HtmlDtd(sr.NameTable);
             sr.WhitespaceHandling = WhitespaceHandling.None;
             sr.CaseFolding = CaseFolding.ToLower;
             sr.InputStream = tr;
