@@ -1207,7 +1207,7 @@ CREATE TABLE [dbo].[SkCRMMessageAttachments] (
     [fileId] int NOT NULL,
     [userId] int NULL,
     [contentId] nvarchar(255) NULL,
-    [type] nvarchar(10) NULL,
+    [type] nvarchar(10) NULL DEFAULT ('F'),
     CONSTRAINT [PK_SkCRMMessageAttachments] PRIMARY KEY CLUSTERED ([id])
 )
 GO

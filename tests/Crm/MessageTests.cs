@@ -83,6 +83,7 @@ namespace Tests.Crm
 			Assert.Equal(new[] { "a@crm.test T 1", "b@crm.test B 2" }, loaded.Recipients.Select(r => r.Email + " " + r.Type + " " + r.Order));
 			Assert.Equal(new[] { "pdf", "png" }, loaded.Attachments.Select(a => File.ReadAllText(Path.Combine(Site.FilesRoot, "crm", a.File))));
 			Assert.Equal("MessageAttachments/" + id + "/logo.png", loaded.EmbeddedAttachments.Single().File);
+			Assert.Equal("MessageAttachments/" + id + "/offer.pdf", loaded.FileAttachments.Single().File);
 			MessageFormField f = loaded.FormFields.Single();
 			Assert.Equal(new object[] { "age", "42", 42, 4.5m, new DateTime(2024, 2, 29), true }, new object[] { f.Id, f.Value, f.ValueInteger, f.ValueDecimal, f.ValueDateTime, f.ValueBoolean });
 			Assert.Equal(new object[] { "<p>Hi</p>", ann.Id, inbox }, new object[] { loaded.BodyHtml, loaded.Customer.Id, loaded.Mailbox.Id });
