@@ -47,6 +47,7 @@ namespace Tests.Content
 			Assert.Equal("File already exists.", error);
 			int b = Filelib.FindFile("lib1/docs/b.txt");
 			Assert.Equal("lib1/docs/b.txt", Filelib.GetFile(b));
+			Assert.Equal(docs + "|b.txt|lib1/docs/|lib1/docs/b.txt", Row(b));
 			Assert.True(Filelib.MoveFile(sql, b, root, "c.txt", true, ref error), error);
 			Assert.Equal(root + "|c.txt|lib1/|lib1/c.txt", Row(b));
 			Assert.Equal("lib1/c.txt", Filelib.GetFile(b));

@@ -555,7 +555,7 @@ namespace ValtaVik
 
 		/// <summary>
 		/// Copies one file into folder newPathId under newFileName and adds a row cloned from the
-		/// source, with parentId, path and fullName replaced. With breaksIfExists set, an existing
+		/// source, with parentId, [file], path and fullName replaced. With breaksIfExists set, an existing
 		/// target is an error. Otherwise the target is deleted first, because File.Copy is called
 		/// without overwrite.
 		/// </summary>
@@ -606,6 +606,7 @@ namespace ValtaVik
 					}
 					if (!File.Exists(FixFolderName(path1))) return false;
 					oTable2.Rows[0]["parentId"] = newPathId;
+					oTable2.Rows[0]["file"] = newFileName;
 					oTable2.Rows[0]["path"] = (string)oTable.Rows[0]["fullName"];
 					oTable2.Rows[0]["fullName"] = (string)oTable.Rows[0]["fullName"] + newFileName;
 					// The row is inserted only if none has this fullName yet, so overwriting a
