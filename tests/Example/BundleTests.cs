@@ -50,8 +50,8 @@ namespace Tests.Example
 		public void Page_BundlesLessAndJsIntoSkCacheAndLinksThem()
 		{
 			string[] cached = Bundles();
-			// LESS compiled (import from ~/, nesting, arithmetic), url() moved to styles/cache/, compressed.
-			Assert.Equal("body{color:#204060}body h1{margin:16px 0;background:url(../../styles/img/banner.png) no-repeat}", cached[0]);
+			// LESS compiled (import from ~/, nesting, arithmetic, division as dotless does), url() moved to styles/cache/, compressed.
+			Assert.Equal("body{color:#204060}body h1{margin:16px 0;padding:4px;background:url(../../styles/img/banner.png) no-repeat}", cached[0]);
 			// Whitespace and comments gone, names kept.
 			Assert.StartsWith("function exampleLoaded(){var heading=document.getElementById(\"site\");", cached[1]);
 		}

@@ -21,7 +21,8 @@ namespace dotless.Core
     {
         // Reads the LESS from stdin; argv: file name, include paths ('|'), rewriteUrls, compress,
         // line comments, then name=value global variables. Writes the imported files, '\0', the CSS.
-        private const string Driver = "var less=require('less'),a=process.argv.slice(1),o={filename:a[0],paths:a[1]?a[1].split('|'):[],rewriteUrls:a[2],compress:a[3]==='1',globalVars:{}};"
+        // Math is always evaluated, as in the LESS 1.x that dotless compiles.
+        private const string Driver = "var less=require('less'),a=process.argv.slice(1),o={filename:a[0],paths:a[1]?a[1].split('|'):[],rewriteUrls:a[2],compress:a[3]==='1',math:'always',globalVars:{}};"
             + "if(a[4]==='1')o.dumpLineNumbers='comments';a.slice(5).forEach(function(p){var i=p.indexOf('=');o.globalVars[p.substring(0,i)]=p.substring(i+1);});"
             + "var s='';process.stdin.setEncoding('utf8');process.stdin.on('data',function(d){s+=d;});process.stdin.on('end',function(){less.render(s,o).then("
             + "function(r){process.stdout.write(r.imports.join('\\n')+'\\0'+r.css);},"
