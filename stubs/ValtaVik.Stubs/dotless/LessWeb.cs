@@ -20,30 +20,20 @@ namespace dotless.Core
     public static class LessWeb
     {
         // Reads the LESS from stdin; argv: file name, include paths ('|'), rewriteUrls, compress,
-        // line comments, then name=value global variables. Writes the imported files, '\0', the CSS.
+        // then name=value global variables. Writes the CSS.
         // Math is always evaluated, as in the LESS 1.x that dotless compiles.
         private const string Driver = "var less=require('less'),a=process.argv.slice(1),o={filename:a[0],paths:a[1]?a[1].split('|'):[],rewriteUrls:a[2],compress:a[3]==='1',math:'always',globalVars:{}};"
-            + "if(a[4]==='1')o.dumpLineNumbers='comments';a.slice(5).forEach(function(p){var i=p.indexOf('=');o.globalVars[p.substring(0,i)]=p.substring(i+1);});"
+            + "a.slice(4).forEach(function(p){var i=p.indexOf('=');o.globalVars[p.substring(0,i)]=p.substring(i+1);});"
             + "var s='';process.stdin.setEncoding('utf8');process.stdin.on('data',function(d){s+=d;});process.stdin.on('end',function(){less.render(s,o).then("
-            + "function(r){process.stdout.write(r.imports.join('\\n')+'\\0'+r.css);},"
+            + "function(r){process.stdout.write(r.css);},"
             + "function(e){process.stderr.write((e.type||'')+'\\0'+(e.message||String(e))+'\\0'+(e.filename||''));process.exit(1);});});";
 
         private static readonly Regex Import = new Regex("(?<head>@import\\s*)(?<opts>\\([^)]*\\)\\s*)?(?<url>url\\(\\s*)?(?<q>[\"'])(?<path>[^\"']*)\\k<q>");
         private static readonly Regex Name = new Regex("^[A-Za-z][A-Za-z0-9_-]*$");
         private static readonly Regex Value = new Regex("^[A-Za-z0-9_#.%-]+$");
 
-        private class Compiled
-        {
-            public string Css;
-            public Dictionary<string, DateTime> Imports = new Dictionary<string, DateTime>();
-        }
-        private static readonly Dictionary<string, Compiled> cache = new Dictionary<string, Compiled>();
-
         public static string Parse(string less, DotlessConfiguration config)
         {
-            if (!config.DisableVariableRedefines) throw new NotSupportedException("DisableVariableRedefines=false");
-            if (config.KeepFirstSpecialComment) throw new NotSupportedException("KeepFirstSpecialComment=true");
-
             HttpContext context = config.Web ? HttpContext.Current : null;
             string root = Environment.CurrentDirectory;
             string dir = root;
@@ -55,13 +45,8 @@ namespace dotless.Core
 
             less = Import.Replace(less ?? "", m => {
                 string path = m.Groups["path"].Value;
-                string opts = m.Groups["opts"].Value;
-                if (opts == "" && path.EndsWith(".css", StringComparison.OrdinalIgnoreCase)) {
-                    if (config.ImportAllFilesAsLess) opts = "(less) ";
-                    else if (config.InlineCssFiles) opts = "(inline) ";
-                }
                 if (path.StartsWith("~/")) path = root + path.Substring(2);
-                return m.Groups["head"].Value + opts + m.Groups["url"].Value + m.Groups["q"].Value + path + m.Groups["q"].Value;
+                return m.Groups["head"].Value + m.Groups["opts"].Value + m.Groups["url"].Value + m.Groups["q"].Value + path + m.Groups["q"].Value;
             });
 
             List<string> args = new List<string>();
@@ -69,26 +54,16 @@ namespace dotless.Core
             args.Add(root);
             args.Add(config.DisableUrlRewriting ? "off" : "all");
             args.Add(config.MinifyOutput ? "1" : "0");
-            args.Add(config.Debug ? "1" : "0");
             if (context != null && !config.DisableParameters) {
                 foreach (string key in context.Request.QueryString.AllKeys) {
                     string value = context.Request.QueryString[key];
                     if (key != null && value != null && Name.IsMatch(key) && Value.IsMatch(value)) args.Add(key + "=" + value);
                 }
             }
-
-            string cacheKey = string.Join("\n", args) + "\0" + less;
-            Compiled compiled;
-            lock (cache) cache.TryGetValue(cacheKey, out compiled);
-            if (config.CacheEnabled && compiled != null && compiled.Imports.All(i => File.Exists(i.Key) && File.GetLastWriteTimeUtc(i.Key) == i.Value))
-                return compiled.Css;
-
-            compiled = Compile(less, args, dir);
-            if (config.CacheEnabled) lock (cache) cache[cacheKey] = compiled;
-            return compiled.Css;
+            return Compile(less, args, dir);
         }
 
-        private static Compiled Compile(string less, List<string> args, string dir)
+        private static string Compile(string less, List<string> args, string dir)
         {
             ProcessStartInfo info = new ProcessStartInfo("node", "-e " + Quote(Driver) + " " + string.Join(" ", args.Select(Quote)));
             info.UseShellExecute = false;
@@ -121,14 +96,7 @@ namespace dotless.Core
                     throw new FormatException(parts[0] + ": " + parts[1] + " (" + parts[2] + ")");
                 }
             }
-
-            int split = output.IndexOf('\0');
-            if (split < 0) throw new FormatException("less gave no output");
-            Compiled compiled = new Compiled();
-            compiled.Css = output.Substring(split + 1);
-            foreach (string file in output.Substring(0, split).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
-                compiled.Imports[file] = File.GetLastWriteTimeUtc(file);
-            return compiled;
+            return output;
         }
 
         // Mono splits the arguments as a POSIX shell does within double quotes.
