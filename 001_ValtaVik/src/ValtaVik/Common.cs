@@ -149,11 +149,6 @@ namespace ValtaVik
 			return CheckDateTime(value, defaultValue);
 		}
 
-		public static decimal SqlToDecimal(object value)
-		{
-			return SqlToDecimal(value, 0m);
-		}
-
 		public static decimal SqlToDecimal(object value, decimal defaultValue)
 		{
 			return CheckNumDecimal(value, defaultValue);

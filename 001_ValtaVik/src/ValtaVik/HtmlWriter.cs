@@ -36,8 +36,6 @@ namespace ValtaVik
 		/// </summary>
 		public override void WriteNode(XmlReader reader, bool defattr)
 		{
-			if (reader == null) throw new ArgumentNullException("reader");
-
 			// For each element open in the reader: true when it was written closed already (an
 			// HTML void element such as img, whose following nodes the reader may put inside it).
 			Stack<bool> closed = new Stack<bool>();

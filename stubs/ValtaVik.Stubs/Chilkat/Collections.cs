@@ -27,9 +27,6 @@ namespace Chilkat
     {
         private readonly List<int> ids = new List<int>();
 
-        /// <summary>True when the ids are IMAP UIDs, false when they are sequence numbers.</summary>
-        internal bool HasUids = true;
-
         public int Count { get { return ids.Count; } }
 
         public int GetId(int index) { return ids[index]; }

@@ -1,6 +1,6 @@
 // Stand-in for Chilkat's Imap (outside code that no registry serves), written from its callers in
 // CRM Mailbox.cs: connect, log in, select a folder, list its UIDs, fetch mails by UID, set or
-// clear a flag (by UID or sequence number), expunge and disconnect. IMAP work is MailKit's.
+// clear a flag by UID, expunge and disconnect. IMAP work is MailKit's.
 using System;
 using MailKit;
 using MailKit.Net.Imap;
@@ -62,7 +62,7 @@ namespace Chilkat
             return set;
         }
 
-        /// <summary>Fetches the mails of the set (by UID or sequence number); null on failure.</summary>
+        /// <summary>Fetches the mails of the set (by UID); null on failure.</summary>
         public EmailBundle FetchBundle(MessageSet messageSet)
         {
             EmailBundle bundle = new EmailBundle();
@@ -70,8 +70,7 @@ namespace Chilkat
             {
                 for (int i = 0; i < messageSet.Count; i++)
                 {
-                    int id = messageSet.GetId(i);
-                    UniqueId uid = messageSet.HasUids ? new UniqueId((uint)id) : Folder().Fetch(new[] { id - 1 }, MessageSummaryItems.UniqueId)[0].UniqueId;
+                    UniqueId uid = new UniqueId((uint)messageSet.GetId(i));
                     Email email = new Email(Folder().GetMessage(uid));
                     email.ImapUid = uid.Id;
                     bundle.AddEmail(email);
@@ -80,15 +79,14 @@ namespace Chilkat
             return bundle;
         }
 
-        /// <summary>Sets (value 1) or clears (value 0) a flag such as "Deleted" or "Seen" on one mail.</summary>
+        /// <summary>Sets (value 1) or clears (value 0) a flag such as "Deleted" or "Seen" on one mail; msgId is a UID (bUid is always true).</summary>
         public bool SetFlag(int msgId, bool bUid, string flagName, int value)
         {
             return Run("set flag " + flagName, () =>
             {
                 MessageFlags flag = ParseFlag(flagName);
                 StoreFlagsRequest request = new StoreFlagsRequest(value != 0 ? StoreAction.Add : StoreAction.Remove, flag) { Silent = true };
-                if (bUid) Folder().Store(new UniqueId((uint)msgId), request);
-                else Folder().Store(msgId - 1, request);
+                Folder().Store(new UniqueId((uint)msgId), request);
             });
         }
 

@@ -9,7 +9,7 @@ using NUglify.JavaScript;
 
 namespace Yahoo.Yui.Compressor
 {
-    public enum CompressionType { Standard, None }
+    public enum CompressionType { Standard }
 
     internal static class Result
     {
@@ -43,7 +43,6 @@ namespace Yahoo.Yui.Compressor
 
         public string Compress(string source)
         {
-            if (CompressionType == CompressionType.None) return source;
             CodeSettings settings = new CodeSettings();
             settings.MinifyCode = !DisableOptimizations;
             settings.LocalRenaming = ObfuscateJavascript && !DisableOptimizations ? LocalRenaming.CrunchAll : LocalRenaming.KeepAll;
