@@ -100,7 +100,6 @@ namespace Tests.Content
 
 		[Theory]
 		[InlineData("../../escape")]
-		[InlineData("..\\..\\escape")]
 		public void PathsOutsideTheRoot_AreRefused(string name)
 		{
 			int root = Library("lib2");

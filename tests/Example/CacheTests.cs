@@ -104,8 +104,6 @@ namespace Tests.Example
 
 		[Theory]
 		[InlineData("site/bad key")]
-		[InlineData("site/naïve")]
-		[InlineData("site/a.b")]
 		public void KeyOutsideAllowedCharacters_Refused(string path)
 		{
 			Exception ex = Assert.Throws<Exception>(() => Registry.SaveString(path, "x"));

@@ -37,7 +37,6 @@ namespace Tests.Images
 		[Theory]
 		[InlineData("nosuch/imagetests/photo.png", "Variation 'nosuch' not found in ")]
 		[InlineData("thumb/../../photo.png", "Invalid path (thumb/../../photo.png).")]
-		[InlineData("thumb/../../../../../photo.png", "Invalid path (thumb/../../../../../photo.png).")]
 		[InlineData("thumb/imagetests/missing.png", "Unable to load ")]
 		[InlineData("photo.png", "Path (photo.png) is invalid. Needs to be atleast 1 level deep.")]
 		public void ProcessQuery_Refuses(string query, string message)

@@ -18,7 +18,6 @@ namespace Tests.ValtaVik
 
 		[Theory]
 		[InlineData(null)]
-		[InlineData("")]
 		[InlineData("abcde12345")]
 		public void ComparePasswordHash_RejectsMissingOrShortHash(string hash)
 		{

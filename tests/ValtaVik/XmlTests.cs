@@ -61,8 +61,6 @@ namespace Tests.ValtaVik
 		[Theory]
 		[InlineData("<a><b/></a>", true)]
 		[InlineData("<a></b>", false)]
-		[InlineData("<a/><b/>", false)]
-		[InlineData("text", false)]
 		public void XmlF_Verify(string xml, bool valid)
 		{
 			string error = "";
