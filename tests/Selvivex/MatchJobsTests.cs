@@ -632,6 +632,10 @@ namespace Tests.Selvivex
 		{
 			Match.Blank("Celje", "Koper", Match.GenderType.Male, Match.MatchType.League, Match.TeamType.Clani);
 			Match second = Match.Blank("Gorenje", "Trimo", Match.GenderType.Male, Match.MatchType.League, Match.TeamType.Clani);
+			Globals.CurrentMatch = second;
+			second.Events.Add(new Start(aEvent.Type.MatchStart1Half, 0));
+			second.Events.Add(new Start(aEvent.Type.MatchStart2Half, 1800));
+			Globals.Time = new Time(Time.PeriodName.Unknown);
 			dialogs["FormMatches"] = f =>
 			{
 				DataGridView dgv = C<DataGridView>(f, "dgv_Matches");
@@ -640,6 +644,8 @@ namespace Tests.Selvivex
 			};
 			Do("cakajoceTekmeToolStripMenuItem_Click");
 			Assert.Equal(second.Id, Globals.CurrentMatch.Id);
+			Assert.Equal(Time.PeriodName.Half2, Globals.CurrentMatch.LastPeriod);
+			Assert.Equal(Time.PeriodName.Half2, Globals.Time.Period);
 			Assert.True(F<Panel>(w, "pnl_Main").Visible);
 			Assert.Equal("Gorenje Trimo", Text(w, "lbl_MostvoAIme") + " " + Text(w, "lbl_MostvoBIme"));
 		}

@@ -66,6 +66,10 @@ namespace SELVIVEX.Dialogs
                 MessageBox.Show("Tekme ni mogoče odpreti.", "Napaka");
                 return;
             }
+            // Clock and period from the match's own events, as Tekma > Obnovi sets them.
+            Time.PeriodName lastPeriod = m.FindLastPeriod();
+            Globals.Time = new Time(lastPeriod);
+            m.SetPeriod(lastPeriod);
             Globals.CurrentMatch = m;
             this.DialogResult = DialogResult.OK;
             this.Close();
