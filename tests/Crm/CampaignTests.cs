@@ -67,6 +67,11 @@ namespace Tests.Crm
 			Assert.Equal("F", Column("SELECT status FROM SkCRMCampaignMessages WHERE id=" + message.Id));
 			Assert.Equal("blocked@crm.test False True Customer does not want to receive emails.|buyer@crm.test True False |hard@crm.test False True Previous customer mailbox errors prevented sending.",
 				Column("SELECT C.email, MC.sent, MC.error, MC.errorMessage FROM SkCRMCampaignMessageCustomers MC INNER JOIN SkCRMCustomers C ON C.id=MC.customerId WHERE MC.messageId=" + message.Id + " ORDER BY C.email"));
+
+			// Sent again, nobody is left: no one gets it twice.
+			Assert.True(message.Send(site, ref result));
+			Assert.Equal("Successfully sent to 0 of 0 recipients", result);
+			Assert.Equal("3", Column("SELECT COUNT(*) FROM SkCRMCampaignMessageCustomers WHERE messageId=" + message.Id));
 		}
 
 		// Send refuses an unsaved message and one whose campaign has no one left to send to.

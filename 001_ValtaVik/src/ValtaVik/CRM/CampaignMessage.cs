@@ -584,7 +584,7 @@ namespace ValtaVik.CRM
 				}
 
 				// The total includes skipped recipients.
-				message = "Successfully sent to " + sentCount + " of " + dt.Rows.Count + " recipients";
+				message = "Successfully sent to " + sentCount + " of " + (dt != null ? dt.Rows.Count : 0) + " recipients";
 
 				return true;
 			}
