@@ -35,9 +35,12 @@ namespace Tests.Crm
 			byId.Save();
 			Assert.Empty(Customers.Load(c.Id).Roles);
 			Assert.Equal("Bled", Customers.Load(c.Id).City);
+			byId.Email = "carl@mail.test";
+			byId.Save();
+			Assert.Equal(c.Id, Customers.Load("carl@mail.test").Id);
 
-			Exception e = Assert.ThrowsAny<Exception>(() => new Customer { Email = "carl@crm.test" }.Save());
-			Assert.Contains("Cannot add duplicate customer (carl@crm.test)", e.Message);
+			Exception e = Assert.ThrowsAny<Exception>(() => new Customer { Email = "carl@mail.test" }.Save());
+			Assert.Contains("Cannot add duplicate customer (carl@mail.test)", e.Message);
 		}
 	}
 }

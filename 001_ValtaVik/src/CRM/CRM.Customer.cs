@@ -220,6 +220,10 @@ namespace CRM {
 					if (cUpdate.Fax != this.Fax) sqlRequired = true;
 				}
 
+				if (this.Email != null) {
+					if (cUpdate.Email != this.Email) sqlRequired = true;
+				}
+
 				if (this.CustomDataHash() != cUpdate.CustomDataHash()) {
 					sqlRequired = true;
 				}
@@ -233,8 +237,8 @@ namespace CRM {
 				}
 			}
 			else {
-				if (this.Email.Trim() != "" && sql.LoadQuery("SELECT id FROM SkCRMCustomers WHERE email='" + Common.StringToSql(this.Email.Trim()) + "'") != null) throw new Exception("Customer:UpdateAndSave() - Cannot add duplicate customer (" + this.Email + ")");
-				sql.ExecuteQuery("INSERT INTO SkCRMCustomers (email) VALUES (" + (this.Email.Trim() != "" ? "'" + Common.StringToSql(this.Email.Trim()) + "'" : "NULL") + ")");
+				if ((this.Email ?? "").Trim() != "" && sql.LoadQuery("SELECT id FROM SkCRMCustomers WHERE email='" + Common.StringToSql(this.Email.Trim()) + "'") != null) throw new Exception("Customer:UpdateAndSave() - Cannot add duplicate customer (" + this.Email + ")");
+				sql.ExecuteQuery("INSERT INTO SkCRMCustomers (email) VALUES (" + ((this.Email ?? "").Trim() != "" ? "'" + Common.StringToSql(this.Email.Trim()) + "'" : "NULL") + ")");
 				Id = sql.LastId;
 				DataTable dt = sql.LoadQuery("SELECT guid FROM SkCRMCustomers WHERE id=" + Id);
 				if (dt != null) Guid = (string)dt.Rows[0]["guid"];
