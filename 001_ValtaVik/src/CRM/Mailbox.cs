@@ -429,6 +429,7 @@ namespace CRM
 					else
 					{
 						if (mailman != null) mailman.DeleteByUidl(email.Uidl);
+						if (imap != null && imap.SetMailFlag(email, "Deleted", 1)) imap.Expunge();
 					}
 				}
 
