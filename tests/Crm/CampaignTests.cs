@@ -63,7 +63,7 @@ namespace Tests.Crm
 			string link = Column("SELECT hash FROM SkCRMCampaignMessageLinks WHERE url='http://127.0.0.1:18090/sale?a=1&b=2' AND messageId=" + message.Id);
 			string key = Common.Md5Hash(message.Id + "-" + buyer.Id);
 			Assert.Equal("<html><head>\n<title>Sale for Bob</title>\n</head><body>Hi Bob <a href=\"" + site.FrontendUrl + "crm/campaigns/click.ashx?m=" + message.Id + "&amp;l=" + link + "&amp;u=" + key + "\">Sale</a> "
-				+ "<a href=\"?action=unsubscribe&amp;guid=" + buyer.Guid + "&amp;cId=" + id + "&amp;mId=" + message.Id + "\">Stop</a><img border=\"0\" src=\"" + site.FrontendUrl + "crm/campaigns/view.ashx?m=" + message.Id + "&amp;u=" + key + "\" width=\"1\" height=\"1\" /></body></html>", html);
+				+ "<a href=\"" + site.FrontendUrl + "?action=unsubscribe&amp;guid=" + buyer.Guid + "&amp;cId=" + id + "&amp;mId=" + message.Id + "\">Stop</a><img border=\"0\" src=\"" + site.FrontendUrl + "crm/campaigns/view.ashx?m=" + message.Id + "&amp;u=" + key + "\" width=\"1\" height=\"1\" /></body></html>", html);
 			Assert.Equal("F", Column("SELECT status FROM SkCRMCampaignMessages WHERE id=" + message.Id));
 			Assert.Equal("blocked@crm.test False True Customer does not want to receive emails.|buyer@crm.test True False |hard@crm.test False True Previous customer mailbox errors prevented sending.",
 				Column("SELECT C.email, MC.sent, MC.error, MC.errorMessage FROM SkCRMCampaignMessageCustomers MC INNER JOIN SkCRMCustomers C ON C.id=MC.customerId WHERE MC.messageId=" + message.Id + " ORDER BY C.email"));
@@ -74,11 +74,12 @@ namespace Tests.Crm
 			Assert.Equal("3", Column("SELECT COUNT(*) FROM SkCRMCampaignMessageCustomers WHERE messageId=" + message.Id));
 		}
 
-		// Send refuses an unsaved message and one whose campaign has no one left to send to.
+		// Send refuses an unsaved message and one whose campaign has no one left to send to; a
+		// relative embedded image does not stop it, and the message keeps its status.
 		[Fact]
 		public void Send_RefusesUnsavedOrWithoutRecipients()
 		{
-			CampaignMessage message = new CampaignMessage(0, Campaigns.Load(AddCampaign("")), 0, "", "Empty", "<p>x</p>", false, "", "", "N", true, false);
+			CampaignMessage message = new CampaignMessage(0, Campaigns.Load(AddCampaign("")), 0, "", "Empty", "<p>x<img src=\"x.png\" embedded=\"true\"></p>", false, "", "", "N", true, false);
 			SiteData site = null;
 			LanguageData language = null;
 			Core.Initialize(ref site, ref language);
@@ -89,6 +90,7 @@ namespace Tests.Crm
 			message.Save();
 			Assert.False(message.Send(site, ref result));
 			Assert.Equal("There are no recipients", result);
+			Assert.Equal("N", Column("SELECT status FROM SkCRMCampaignMessages WHERE id=" + message.Id));
 		}
 
 		// Job 7: customers join a campaign directly (new or found by e-mail) and by import from

@@ -68,7 +68,7 @@ namespace ValtaVik.CRM
 					"', N'" + Common.StringToSql(this.Content) +
 					"', " + Common.BitToSql(this.ContentEditable) +
 					", " + ((this.FromEmail != "") ? "'" + Common.StringToSql(this.FromEmail) + "'" : "NULL") +
-					", " + ((this.FromName != "") ? "'" + Common.StringToSql(this.FromName) + "'" : "NULL") +
+					", " + ((this.FromName != "") ? "N'" + Common.StringToSql(this.FromName) + "'" : "NULL") +
 					", '" + Common.StringToSql(this.Status) +
 					"', " + Common.BitToSql(this.MeasureStats) +
 					", " + Common.BitToSql(this.EmbedAllImages) +
@@ -78,11 +78,11 @@ namespace ValtaVik.CRM
 			else
 			{
 				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET jobId='" + this.JobId + "' WHERE id=" + Id, false);
-				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET subject='" + Common.StringToSql(this.Subject) + "' WHERE id=" + Id, false);
+				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET subject=N'" + Common.StringToSql(this.Subject) + "' WHERE id=" + Id, false);
 				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET googleCampaignName=N'" + Common.StringToSql(this.GoogleCampaignName) + "' WHERE id=" + Id, false);
 				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET content=N'" + Common.StringToSql(this.Content) + "' WHERE id=" + Id, false);
 				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET fromEmail=" + ((this.FromEmail != "") ? "'" + Common.StringToSql(this.FromEmail) + "'" : "NULL") + " WHERE id=" + Id, false);
-				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET fromName=" + ((this.FromName != "") ? "'" + Common.StringToSql(this.FromName) + "'" : "NULL") + " WHERE id=" + Id, false);
+				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET fromName=" + ((this.FromName != "") ? "N'" + Common.StringToSql(this.FromName) + "'" : "NULL") + " WHERE id=" + Id, false);
 				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET status='" + Common.StringToSql(this.Status) + "' WHERE id=" + Id, false);
 				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET measureStats='" + Common.BitToSql(this.MeasureStats) + "' WHERE id=" + Id, false);
 				sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET embedAllImages='" + Common.BitToSql(this.EmbedAllImages) + "' WHERE id=" + Id, false);
@@ -349,18 +349,21 @@ namespace ValtaVik.CRM
 								// Если это Embedded, то надо закачать файл на диск и заменить ссылку на id
 								if (imageEmbedded)
 								{
-									Uri src_uri = new Uri(src);
-									System.IO.FileInfo src_uri_file = new System.IO.FileInfo(src_uri.LocalPath);
+									Uri src_uri;
+									bool failedFile = !Uri.TryCreate(src, UriKind.Absolute, out src_uri);
 									string ext = "";
-									if (src_uri_file.Extension != "") ext = src_uri_file.Extension;
+									if (!failedFile)
+									{
+										System.IO.FileInfo src_uri_file = new System.IO.FileInfo(src_uri.LocalPath);
+										if (src_uri_file.Extension != "") ext = src_uri_file.Extension;
+									}
 									// Temp file named by a new GUID, keeping the source extension.
 									string srcPath = System.IO.Path.ChangeExtension(System.IO.Path.GetTempPath() + Guid.NewGuid().ToString(), ext);
 									// Скачать файл во временную директорию
-									bool failedFile = false;
 									// Each distinct src is downloaded once and shares one
 									// ##EmbeddedFileN## placeholder, numbered from 1. If the
 									// download fails, the original src stays in the HTML.
-									if (communicationKeyForFile[src] == null)
+									if (!failedFile && communicationKeyForFile[src] == null)
 									{
 										try
 										{
@@ -449,6 +452,8 @@ namespace ValtaVik.CRM
 				}
 				else
 				{
+					sql.ExecuteQuery("UPDATE SkCRMCampaignMessages SET status='" + Common.StringToSql(this.Status) + "' WHERE id=" + Id);
+					CampaignMessages.DropSqlCache();
 					message = "There are no recipients";
 					return false;
 				}
@@ -606,7 +611,7 @@ namespace ValtaVik.CRM
 			{
 				if (hasUnsubscribeLink)
 				{
-					string unsubscribeLink = "";
+					string unsubscribeLink = relativeUnsubscribeLink ? siteData.FrontendUrl : "";
 					unsubscribeLink += "?action=unsubscribe&guid=" + System.Web.HttpUtility.UrlEncode(customer.Guid) + "&cId=" + campaignId + "&mId=" + messageId;
 					html = Common.Replace(html, "##UNSUBSCRIBE##", System.Web.HttpUtility.HtmlEncode(unsubscribeLink));
 				}
