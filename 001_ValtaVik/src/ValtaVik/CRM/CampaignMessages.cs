@@ -17,12 +17,13 @@ namespace ValtaVik.CRM
 		}
 
 		/// <summary>
-		/// Loads the campaign with this id. Falls back to "Message " plus the id, for example
+		/// Loads the campaign of the message with this id. Falls back to "Message " plus the id, for example
 		/// "Message 7".
 		/// </summary>
 		public static string GetName(int id)
 		{
-			Campaign campaign = Campaigns.Load(id);
+			DataTable dt = Cache.LoadQuery("SELECT campaignId FROM SkCRMCampaignMessages WHERE id=" + id, "CRM/campaigns");
+			Campaign campaign = dt != null ? Campaigns.Load((int)dt.Rows[0]["campaignId"]) : null;
 			if (campaign != null) return campaign.Name;
 			else return "Message " + id;
 		}
