@@ -228,7 +228,7 @@ namespace ValtaVik.CRM
 				{
 					// Recipient order is numbered 1, 2, 3 from list position, whatever the Order
 					// field holds.
-					sql.ExecuteQuery("INSERT INTO SkCRMMessageRecipients (messageId, email, [name], [order], type) VALUES (" + Id + ", '" + Common.StringToSql(Recipients[j].Email) + "', '" + Common.StringToSql(Recipients[j].Name) + "', " + (i += 1) + ", '" + Common.StringToSql(Recipients[j].Type) + "');");
+					sql.ExecuteQuery("INSERT INTO SkCRMMessageRecipients (messageId, email, [name], [order], type) VALUES (" + Id + ", '" + Common.StringToSql(Recipients[j].Email) + "', N'" + Common.StringToSql(Recipients[j].Name) + "', " + (i += 1) + ", '" + Common.StringToSql(Recipients[j].Type) + "');");
 				}
 			}
 
@@ -495,13 +495,13 @@ namespace ValtaVik.CRM
 				string bodyHtml = handler.GenerateHtml(Mailbox.GenericTemplateFile, Mailbox.GenericTemplateContent, Id, "", false, siteData.Id, languageData.Id);
 			
 				Sql sql = new Sql();
-				sql.ExecuteQuery("UPDATE SkCRMMessages SET bodyHtml='" + Common.StringToSql(bodyHtml) + "' WHERE id=" + Id);
+				sql.ExecuteQuery("UPDATE SkCRMMessages SET bodyHtml=N'" + Common.StringToSql(bodyHtml) + "' WHERE id=" + Id);
 
 				Cache.DropSqlCacheCategory("CRM/messages", true);
 			}
 
 			// AutoReply
-			if (Mailbox.AutoReply && Direction == "I" && Mailbox.GenericTemplateFile != "")
+			if (Mailbox.AutoReply && Direction == "I" && Mailbox.GenericTemplateFile != "" && Customer != null)
 			{
 				string subject = "Re: " + Subject;
 				string bodyHtml = handler.GenerateHtml(Mailbox.GenericTemplateFile, Mailbox.AutoReplyTemplateContent, 0, "", true, siteData.Id, languageData.Id);
