@@ -82,10 +82,21 @@ namespace ValtaVik
                 // twice and dropped independently.
                 string fullQuery = category + "/" + query;
 
-                if (data.ContainsKey(fullQuery))
+                SqlCacheEntry sqlCacheEntry;
+                bool inCache;
+                Core.Application.Lock();
+                try
+                {
+                    inCache = data.TryGetValue(fullQuery, out sqlCacheEntry);
+                }
+                finally
+                {
+                    Core.Application.UnLock();
+                }
+
+                if (inCache)
                 {
                     // Query in cache:
-                    SqlCacheEntry sqlCacheEntry = data[fullQuery];
 
                     // Entries expire by age only. Example: with a timeout of 18000, an entry
                     // loaded 18000 seconds (5 hours) ago is reloaded on this call.
@@ -204,7 +215,11 @@ namespace ValtaVik
             Hashtable categories = (Hashtable)Core.Application["SqlCacheCategories"];
 
             if (categories[category] == null)
+            {
+                if (updateInDatabase)
+                    sql.Close();
                 return -1;
+            }
             else
             {
                 // DropSqlCache already holds the application lock and passes false here.
@@ -435,9 +450,22 @@ namespace ValtaVik
 
                     if (data != null)
                     {
-                        if (data.ContainsKey(uniqueId))
+                        CachedObject cachedObject;
+                        bool found;
+                        if (storage == StorageType.Application)
+                            Core.Application.Lock();
+                        try
                         {
-                            CachedObject cachedObject = data[uniqueId];
+                            found = data.TryGetValue(uniqueId, out cachedObject);
+                        }
+                        finally
+                        {
+                            if (storage == StorageType.Application)
+                                Core.Application.UnLock();
+                        }
+
+                        if (found)
+                        {
 
                             // The dependency is evaluated again on every lookup, possibly running
                             // its query. It is compared as a string with the value captured when
