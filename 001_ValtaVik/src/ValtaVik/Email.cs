@@ -150,7 +150,7 @@ namespace ValtaVik
 					// These streams stay open until after Send, because attachment data is read
 					// only when the message is written.
 					var stream2 = new System.IO.FileStream(filename, 
-                        System.IO.FileMode.Open);
+                        System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                     m.Attachments.Add(new Attachment(stream2, mediaType));
 					streams.Add(stream2);
 				}
