@@ -380,10 +380,10 @@ namespace ValtaVik
 
             try
             {
-                // A non-HttpException or null makes this cast or the ErrorCode read throw. The
+                // A non-HttpException or null makes this cast or the GetHttpCode call throw. The
                 // catch then falls through to the full report.
                 HttpException httpEx = (HttpException)ex;
-                if (httpEx.ErrorCode == -2147467259)
+                if (httpEx.GetHttpCode() == 404)
                 {
                     HttpContext.Current.Response.StatusCode = 404;
                     HttpContext.Current.Server.Transfer(Common.RootUrlPath() + "404.aspx", false);
