@@ -55,6 +55,7 @@ namespace Tests.Content
 			Assert.Equal("File already exists.", error);
 			Assert.Equal("lib1/docs/a.txt", Filelib.GetFile(a));
 			Assert.True(File.Exists(Disk("lib1/docs/a.txt")));
+			Assert.False(Filelib.MoveFile(sql, b, root, "c.txt", false, ref error));
 			Assert.Equal("hello", File.ReadAllText(Disk("lib1/c.txt")));
 			Assert.False(File.Exists(Disk("lib1/docs/b.txt")));
 

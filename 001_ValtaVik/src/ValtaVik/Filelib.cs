@@ -193,6 +193,7 @@ namespace ValtaVik
 							try
 							{
 								sql.ExecuteQuery(query, false);
+								Cache.DropSqlCacheCategory("filelib");
 							}
 							catch (Exception e)
 							{
@@ -230,6 +231,7 @@ namespace ValtaVik
 					try
 					{
 						sql.ExecuteQuery(query, false);
+						Cache.DropSqlCacheCategory("filelib");
 					}
 					catch (Exception e)
 					{
@@ -373,7 +375,7 @@ namespace ValtaVik
 					// File.Move throws when the target exists. Unless breakIfExists is set, an
 					// existing target is deleted first; with it set, it is refused. A failed delete
 					// is ignored and then surfaces as a Move error.
-					if (!breakIfExists)
+					if (!breakIfExists && !string.Equals(FixFolderName(path1), FixFolderName(path2), StringComparison.OrdinalIgnoreCase))
 					{
 						if (File.Exists(FixFolderName(path1)))
 						{
@@ -398,10 +400,10 @@ namespace ValtaVik
 					{
 						error = (string)oTable.Rows[0]["fullName"] + newFileName + ": " + e.Message;
 						error = error.Replace("\r\n", "");
+						return false;
 					}
 
-					// Success is judged by whether the target exists after the move, not by the
-					// Move exception.
+					// The target must also exist after the move.
 					if (!File.Exists(FixFolderName(path1))) return false;
 
 					// Derived images are kept under the relative fullName, so those of both the
@@ -660,9 +662,11 @@ namespace ValtaVik
 				{
 					error = (string)oTable.Rows[0]["path"] + folderName + ": " + e.Message;
 					error = error.Replace("\r\n", "");
+					sql.Close();
+					return false;
 				}
 
-				// Success is judged by the new directory existing, not by the Move exception.
+				// The new directory must also exist after the move.
 				if (!Directory.Exists(path1)) return false;
 
 				string updateQuery =
@@ -890,7 +894,12 @@ namespace ValtaVik
 								folder =FixFolderName( imglibFolder +@"\" + folder);
 								if (infolder)
 								{
-									string[] dirs=Directory.GetDirectories(folder);
+									string[] dirs = null;
+									try
+									{
+										dirs = Directory.GetDirectories(folder);
+									}
+									catch { }
 									if (dirs != null && dirs.Length>0)
 									{
 										for (int i2 = 0; i2<=dirs.Length-1;i2++)
@@ -998,7 +1007,7 @@ namespace ValtaVik
 				Sql sql = new Sql();
 				sql.ExecuteQuery(
 					"INSERT INTO SkFiles (libraryId, parentId, [file], path, fullName, isFolder, authorId, size, dateUploaded, dateModified) VALUES (" +
-					libraryId + ", " + parentId + ", '" + Common.StringToSql(name) + "', '" + Common.StringToSql(path) + "', '" + Common.StringToSql(fullName) + "', 0, " + Common.IntToSql(authorId, 0) + ", " + fileSize + ", getdate(), " + Common.DateToSql(dateUploaded) + ");");
+					libraryId + ", " + parentId + ", N'" + Common.StringToSql(name) + "', N'" + Common.StringToSql(path) + "', N'" + Common.StringToSql(fullName) + "', 0, " + Common.IntToSql(authorId, 0) + ", " + fileSize + ", getdate(), " + Common.DateToSql(dateUploaded) + ");");
 				Cache.DropSqlCacheCategory("filelib");
 				return sql.LastId;
 			}
@@ -1041,7 +1050,7 @@ namespace ValtaVik
 					Sql sql = new Sql();
 					sql.ExecuteQuery(
 						"INSERT INTO SkFiles (libraryId, parentId, [file], path, fullName, isFolder, authorId, size, dateUploaded, dateModified) VALUES (" +
-						libraryId + ", " + parentId + ", '" + Common.StringToSql(di.Name) + "', '" + Common.StringToSql(path) + "', '" + Common.StringToSql(path + di.Name) + "/', 1, " + Common.IntToSql(authorId, 0) + ", NULL, getdate(), " + Common.DateToSql(di.LastWriteTime) + ");");
+						libraryId + ", " + parentId + ", N'" + Common.StringToSql(di.Name) + "', N'" + Common.StringToSql(path) + "', N'" + Common.StringToSql(path + di.Name) + "/', 1, " + Common.IntToSql(authorId, 0) + ", NULL, getdate(), " + Common.DateToSql(di.LastWriteTime) + ");");
 					int newParentId = sql.LastId;
 					Cache.DropSqlCacheCategory("filelib");
 					if (newParentId <= 0)
@@ -1058,7 +1067,7 @@ namespace ValtaVik
 						for (int i = 0; i < dirs.Length; i++)
 						{
 							di = new DirectoryInfo(dirs[i]);
-							AddFolder(newParentId, di.Name, authorId, ref error);
+							if (!AddFolder(newParentId, di.Name, authorId, ref error)) return false;
 						}
 					}
 
