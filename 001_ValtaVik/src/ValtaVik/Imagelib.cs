@@ -1562,6 +1562,7 @@ namespace ValtaVik
 					if(!ColorMatch(color, ub.GetPixel(x, y), tolerance)) {match = false;break;}
 				if(!match) {break;}
 			}
+			if(match) {ub.UnlockBitmap(); return image;}
 			int bottom = image.Height-1;
 			for(y=image.Height-1; y >= 0; y--)
 			{
