@@ -197,7 +197,7 @@ namespace ValtaVik {
                     // For example, page 2 at 10 per page gives startItem 11 and maxItem 21, which
                     // reads rows 10 to 19. The loop also stops at itemsTotal on the last page.
                     int startItem=((page-1)*itemsPerPage)+1;
-                    int maxItem=startItem+itemsPerPage;
+                    int maxItem=(itemsPerPage>0) ? startItem+itemsPerPage : itemsTotal+1;
                     for (i=startItem; i<maxItem && i<=itemsTotal; i++) {
                         // Each id costs one GetNewsData lookup.
                         result.Add(GetNewsData((int)(rows.Rows[i-1]["id"])));
