@@ -126,6 +126,8 @@ namespace ValtaVik {
 }
                 error = errors.ToString();
 
+                if (closeConnectionAfter) Close();
+
                 if (Common.GetSetting("SqlThrowExceptionOnError") == "" || Common.VerifyTrue(Common.GetSetting("SqlThrowExceptionOnError")))
                     throw new Exception(error);
                 else
@@ -210,6 +212,8 @@ namespace ValtaVik {
 				}
 
             } catch (Exception e) {
+                sqlReader.Close();
+                if (closeConnectionAfter) Close();
                 throw new Exception( e.Message );
 			}
 
@@ -245,7 +249,13 @@ namespace ValtaVik {
                 query += "SELECT CAST(COALESCE(SCOPE_IDENTITY(), 0) as INT) as lastId";
             }
 
+            error = "";
             System.Data.DataTable dt = LoadQuery(query, closeConnectionAfter);
+
+            if (dt == null && error != "") {
+                lastId = -1;
+                return false;
+            }
 
             if (dt != null) {
                 if (dt.Rows.Count == 1)
