@@ -46,8 +46,9 @@ namespace ValtaVik {
 		public override bool Read() {
 			bool result = base.Read();
 			if (result) {
-				if (NodeType == XmlNodeType.Element && !AllowNodePrefix) {
-					if (Name.IndexOf(':') > 0) Skip();
+				while (result && NodeType == XmlNodeType.Element && !AllowNodePrefix && Name.IndexOf(':') > 0) {
+					Skip();
+					result = !EOF;
 				}
 			}
 			return result;
