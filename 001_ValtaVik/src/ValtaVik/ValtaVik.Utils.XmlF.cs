@@ -336,11 +336,13 @@ namespace ValtaVik
 
 			// A path with "//" is split at the last one: the prefix is resolved first and its
 			// inner XML becomes the content for the rest. E.g. "a//b/c" reads "b/c" inside the
-			// value of "a". This relies on the recursive call reparsing the shared xDoc.
+			// value of "a". That inner XML is then parsed into the shared xDoc.
 			if (path.Contains("//"))
 			{
 				content = GetTagValue(content, path.Substring(0, path.LastIndexOf("//")));
 				path = path.Substring(path.LastIndexOf("//") + 2);
+				if (!InitializeContent(content))
+					return null;
 			}
 
 			// Expects exactly a declaration and one root element; a top-level comment, processing
@@ -653,6 +655,7 @@ namespace ValtaVik
 
 			List<XmlRecord> existing = BreakXml1Level(existingXml);
 			List<XmlRecord> insert = BreakXml1Level(newXml);
+			// newXml stays parsed in xDoc; its root's children match insert by index.
 			for (int i = 0; i <= insert.Count - 1; i++)
 			{
 				bool insertTagEntry = false;
@@ -666,7 +669,7 @@ namespace ValtaVik
 				}
 				if (!insertTagEntry)
 				{
-					result = result + "<" + insert[i].Tag + ">" + insert[i].Content + "</" + insert[i].Tag + ">";
+					result = result + "<" + insert[i].Tag + ">" + xDoc.ChildNodes[1].ChildNodes[i].InnerXml + "</" + insert[i].Tag + ">";
 				}
 			}
 
@@ -681,11 +684,16 @@ namespace ValtaVik
 		/// <returns>Combined xml document</returns>
 		public string CombineDocuments(string xml1, string xml2)
 		{
-			// Same merge as AddXml: only top-level tags missing from xml1 are appended.
+			// Same merge as AddXml: only top-level tags missing from xml1 are added, inside the
+			// root element when xml1 has its own declaration.
 			string result = xml1;
+			int insertPos = result == null ? 0 : result.Length;
+			if (result != null && result.IndexOf("<?xml") >= 0 && result.LastIndexOf("</") >= 0)
+				insertPos = result.LastIndexOf("</");
 
 			List<XmlRecord> existing = BreakXml1Level(xml1);
 			List<XmlRecord> insert = BreakXml1Level(xml2);
+			// xml2 stays parsed in xDoc; its root's children match insert by index.
 			for (int i = 0; i <= insert.Count - 1; i++)
 			{
 				bool insertTagEntry = false;
@@ -699,7 +707,9 @@ namespace ValtaVik
 				}
 				if (!insertTagEntry)
 				{
-					result = result + "<" + insert[i].Tag + ">" + insert[i].Content + "</" + insert[i].Tag + ">";
+					string tagXml = "<" + insert[i].Tag + ">" + xDoc.ChildNodes[1].ChildNodes[i].InnerXml + "</" + insert[i].Tag + ">";
+					result = (result ?? "").Insert(insertPos, tagXml);
+					insertPos += tagXml.Length;
 				}
 			}
 
