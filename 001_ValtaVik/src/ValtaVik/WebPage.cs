@@ -511,8 +511,13 @@ namespace ValtaVik
 		/// </summary>
 		public void AddCachedControl(Control sender, HttpApplicationState app, Control control, string uniqueIdentifier, Control parent, object dependency)
 		{
-			if (app["CachedControls"] == null)
-				app["CachedControls"] = new Hashtable();
+			app.Lock();
+			try {
+				if (app["CachedControls"] == null)
+					app["CachedControls"] = new Hashtable();
+			} finally {
+				app.UnLock();
+			}
 			
 			Hashtable ht = (Hashtable)app["CachedControls"];
 			
@@ -528,7 +533,9 @@ namespace ValtaVik
 			control.RenderControl(htmlTextWriter);
 			
 			ValtaVik.Cache.CachedControl ccontrol = new ValtaVik.Cache.CachedControl(stringBuilder.ToString(), ValtaVik.Cache.DependencyToString(dependency));
-			ht[uniqueIdentifier] = ccontrol;
+			lock (ht.SyncRoot) {
+				ht[uniqueIdentifier] = ccontrol;
+			}
 			parent.Controls.Add(new LiteralControl(stringBuilder.ToString()));
 		}
 		
