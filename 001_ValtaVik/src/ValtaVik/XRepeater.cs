@@ -12,7 +12,7 @@ namespace ValtaVik
 		private NoItemsTemplateContainer noItemsTemplateControl = null;
 
 		/// <summary>
-		/// Write-only; if nothing is assigned and DataSource is null, the control renders nothing
+		/// Write-only; if nothing is assigned, DataSource is null and there are no items, the control renders nothing
 		/// at all.
 		/// </summary>
 		public NoItemsTemplateContainer NoItemsTemplate
@@ -21,12 +21,12 @@ namespace ValtaVik
 		}
 
 		/// <summary>
-		/// Only a null DataSource shows the placeholder; an empty but non-null source still goes
+		/// Only a null DataSource with no items shows the placeholder; an empty but non-null source still goes
 		/// through the normal Repeater rendering.
 		/// </summary>
 		protected override void Render(HtmlTextWriter writer)
 		{
-			if(DataSource==null)
+			if(DataSource==null && Items.Count==0)
 			{
 				if(noItemsTemplateControl!=null)
 					noItemsTemplateControl.RenderControl(writer);					// Render custom noItemsTemplateControl
