@@ -679,11 +679,21 @@ namespace ValtaVik
 
                 if (!exists)
                 {
-                    returnVal += "<" + add[i].Tag + ">" + add[i].Content + "</" + add[i].Tag + ">";
+                    returnVal += "<" + add[i].Tag + ">" + RecordContentToXml(add[i].Content) + "</" + add[i].Tag + ">";
                 }
             }
 
             return returnVal;
+        }
+
+        /// <summary>
+        /// Record content that is well-formed markup is kept as is; plain text is encoded.
+        /// </summary>
+        private string RecordContentToXml(string value)
+        {
+            if (value.Contains("<") && Verify(value))
+                return value;
+            return System.Web.HttpUtility.HtmlEncode(value);
         }
 
         /// <summary>
@@ -710,7 +720,7 @@ namespace ValtaVik
 
                 if (!exists)
                 {
-                    returnVal += "<" + add[i].Tag + ">" + add[i].Content + "</" + add[i].Tag + ">";
+                    returnVal += "<" + add[i].Tag + ">" + RecordContentToXml(add[i].Content) + "</" + add[i].Tag + ">";
                 }
             }
             return returnVal;
