@@ -33,6 +33,8 @@ namespace SELVIVEX.Classes
                         TcpClient tcpClient = tcp.AcceptTcpClient();
                         ThreadPool.QueueUserWorkItem(new WaitCallback(delegate (object param)
                         {
+                            try
+                            {
                             NetworkStream ns = tcpClient.GetStream();
                             StreamReader sr = new StreamReader(ns);
                             string json = sr.ReadToEnd();
@@ -97,7 +99,14 @@ namespace SELVIVEX.Classes
                                     }
                                 }
                             }
-                            tcpClient.Close();
+                            }
+                            catch (Exception)
+                            {
+                            }
+                            finally
+                            {
+                                tcpClient.Close();
+                            }
                         }), null);
                     }
                 }));
@@ -310,10 +319,11 @@ namespace SELVIVEX.Classes
         static void DoSendToPeer(object in_data)
         {
             JObject data = (JObject)in_data;
+            TcpClient client = null;
             try
             {
                 int port = Globals.StatisticsAppServerPort;
-                TcpClient client = new TcpClient(PeerServer, port);
+                client = new TcpClient(PeerServer, port);
                 byte[] buffer = System.Text.Encoding.UTF8.GetBytes(data.ToString());
                 NetworkStream stream = client.GetStream();
                 stream.WriteTimeout = 5000;
@@ -331,6 +341,15 @@ namespace SELVIVEX.Classes
                 Globals.Statistic = null;
                 Program.form1.UpdateStatisticsPeer();
                 return;
+            }
+            catch (IOException)
+            {
+                return;
+            }
+            finally
+            {
+                if (client != null)
+                    client.Close();
             }
         }
 
