@@ -34,6 +34,8 @@ namespace SELVIVEX.Classes
 
                         ThreadPool.QueueUserWorkItem((param) =>
                         {
+                            try
+                            {
                             // Get a stream object for reading and writing
                             NetworkStream stream = client.GetStream();
 
@@ -107,7 +109,14 @@ namespace SELVIVEX.Classes
                                     CommStatisticsApp.ProcessMsg(obj);
                                 }
                             }
-                            client.Close();
+                            }
+                            catch (Exception)
+                            {
+                            }
+                            finally
+                            {
+                                client.Close();
+                            }
                         }, null);
                     }
                 })
@@ -307,11 +316,12 @@ namespace SELVIVEX.Classes
             json.Add("matchId", (Globals.CurrentMatch != null ? Globals.CurrentMatch.Id : 0));
             json.Add("cmdCnt", CmdCounter++);
 
+            TcpClient client = null;
             try
             {
                 // Create a TcpClient.
                 Int32 port = Classes.Globals.MainAppServerPort;
-                TcpClient client = new TcpClient(PeerServer, port);
+                client = new TcpClient(PeerServer, port);
                 // Translate the passed message into UTF-8 and store it as a Byte array.
                 Byte[] data = System.Text.Encoding.UTF8.GetBytes(json.ToString());
 
@@ -335,6 +345,15 @@ namespace SELVIVEX.Classes
                 Globals.PeerConnected = false;
                 Program.formStatistics.DisplayMainPannel();
                 return false;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
+            finally
+            {
+                if (client != null)
+                    client.Close();
             }
 
             return true;
