@@ -132,7 +132,7 @@ namespace SELVIVEX.Classes
 "    <td colspan='3' align='center'><b>Skupaj</b></td>\r\n"+
 "    <td colspan='<!--toggle67-->' align='center'><b><!-- extended 6|7 -->Vsi zadetki/streli</b></td>\r\n"+
 "    <td colspan='4' align='center'><b>Kazni</b></td>\r\n"+
-"    <td colspan='4' align='center' <!--class_hide-->><b>Napad</b></td>\r\n"+
+"    <td colspan='3' align='center' <!--class_hide-->><b>Napad</b></td>\r\n"+
 "    <td colspan='3' align='center' <!--class_hide-->><b>Obramba</b></td>\r\n"+
 "  </tr>\r\n"+
 "  <tr>\r\n"+
