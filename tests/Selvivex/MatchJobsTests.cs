@@ -471,6 +471,16 @@ namespace Tests.Selvivex
 			dialogs["PlayerStats"] = f => C<Button>(f, "btn_Statistics").PerformClick();
 			dialogs["PlayerEventAdditional"] = f => { C<RadioButton>(f, "rb_Assistance").Checked = true; C<Button>(f, "btn_Submit1").PerformClick(); };
 			Do("dgv_PlayersHome_Edit", F<DataGridView>(w, "dgv_PlayersHome"), 0);
+			// A court spot picked before the attack type turns to a fast break is not stored.
+			dialogs["PlayerStats"] = f => C<Button>(f, "button1").PerformClick();
+			dialogs["PlayerEventAdditionalShot"] = f =>
+			{
+				C<RadioButton>(f, "rb_Shot_6m_Left").Checked = true;
+				C<RadioButton>(f, "rb_AttackFastBreakTeam").Checked = true;
+				C<RadioButton>(f, "rb_MIssedShot").Checked = true;
+				C<Button>(f, "btn_Submit").PerformClick();
+			};
+			Do("dgv_PlayersHome_Edit", F<DataGridView>(w, "dgv_PlayersHome"), 0);
 
 			Assert.Equal(new[] { "Blokiran strel dovoljuje samo pozicije iz 9m!" }, messages);
 			Assert.Equal(1, tries);
@@ -480,6 +490,7 @@ namespace Tests.Selvivex
 			Assert.Equal((int)aEvent.Type.PlayerAttack + " " + (int)PlayerEvent.ShotPositionType.Shot9mLeft + " " + (int)PlayerEvent.GoalPositionType.BlockedShot,
 				dt.Rows[0]["tip"] + " " + dt.Rows[0]["pozicija_igralec"] + " " + dt.Rows[0]["pozicija_gol"]);
 			Assert.Equal((int)aEvent.Type.PlayerOtherAction + " " + (int)PlayerEvent.AdditionalEventType.Assistance, dt.Rows[1]["tip"] + " " + dt.Rows[1]["dogodek"]);
+			Assert.Equal((int)PlayerEvent.ShotPositionType.FastBreakTeam + " " + (int)PlayerEvent.AdditionalEventType.FastBreakTeam, dt.Rows[2]["pozicija_igralec"] + " " + dt.Rows[2]["dogodek"]);
 		}
 
 		[Fact]

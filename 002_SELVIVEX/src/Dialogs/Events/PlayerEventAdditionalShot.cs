@@ -1251,7 +1251,15 @@ namespace SELVIVEX.Dialogs.Events
                 Event.AdditionalEvent = PlayerEvent.AdditionalEventType.NormalAttack;
             }
 
-            if (rb_Shot_Penetration.Checked)
+            if (rb_AttackFastBreakIndividual.Checked)
+            {
+                Event.ShotPosition = PlayerEvent.ShotPositionType.FastBreakIndividual;
+            }
+            else if (rb_AttackFastBreakTeam.Checked)
+            {
+                Event.ShotPosition = PlayerEvent.ShotPositionType.FastBreakTeam;
+            }
+            else if (rb_Shot_Penetration.Checked)
             {
                 Event.ShotPosition = PlayerEvent.ShotPositionType.BreakThrough;
             }
@@ -1286,14 +1294,6 @@ namespace SELVIVEX.Dialogs.Events
             else if (rb_Shot_Wing_Right.Checked)
             {
                 Event.ShotPosition = PlayerEvent.ShotPositionType.WingRight;
-            }
-            else if (rb_AttackFastBreakIndividual.Checked)
-            {
-                Event.ShotPosition = PlayerEvent.ShotPositionType.FastBreakIndividual;
-            }
-            else if (rb_AttackFastBreakTeam.Checked)
-            {
-                Event.ShotPosition = PlayerEvent.ShotPositionType.FastBreakTeam;
             }
             else
             {
