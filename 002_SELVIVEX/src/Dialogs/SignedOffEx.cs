@@ -99,6 +99,7 @@ namespace SELVIVEX.Dialogs
                     DialogResult x = infostat.ShowDialog();
                 }
 
+                this.DialogResult = DialogResult.OK;
                 this.Close();
             }
         }
@@ -216,7 +217,7 @@ namespace SELVIVEX.Dialogs
             this.btn_Cancel.TextImageRelation = TextImageRelation.ImageBeforeText;
             this.btn_Cancel.UseVisualStyleBackColor = true;
             this.btn_Cancel.Click += new EventHandler(this.btn_Cancel_Click);
-            this.btn_ConfirmName.DialogResult = DialogResult.OK;
+            this.btn_ConfirmName.DialogResult = DialogResult.None;
             this.btn_ConfirmName.Enabled = false;
             this.btn_ConfirmName.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0xee);
             this.btn_ConfirmName.Image = (Image)resources.GetObject("btn_ConfirmName.Image");
