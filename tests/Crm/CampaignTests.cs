@@ -36,7 +36,7 @@ namespace Tests.Crm
 			return t == null ? "" : string.Join("|", t.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)));
 		}
 
-		// Job 6: a campaign message goes to each customer with tracked links, the view image and
+		// A campaign message goes to each customer with tracked links, the view image and
 		// its own fields; hard-bounced and blocked customers are skipped; the message ends 'F'.
 		[Fact]
 		public void Send_PersonalizesTracksAndSkips()
@@ -93,7 +93,7 @@ namespace Tests.Crm
 			Assert.Equal("N", Column("SELECT status FROM SkCRMCampaignMessages WHERE id=" + message.Id));
 		}
 
-		// Job 7: customers join a campaign directly (new or found by e-mail) and by import from
+		// Customers join a campaign directly (new or found by e-mail) and by import from
 		// another campaign and a mailbox's senders, in one transaction; blocked ones stay out,
 		// imported ones that left their source are removed again; a customer moves between campaigns.
 		[Fact]

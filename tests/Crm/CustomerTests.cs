@@ -9,7 +9,7 @@ namespace Tests.Crm
 	{
 		public CustomerTests(CrmFixture site) : base(site) { }
 
-		// Job 8: a customer saved with roles and a password loads back by id, e-mail and guid; a
+		// A customer saved with roles and a password loads back by id, e-mail and guid; a
 		// second customer with the same e-mail is refused.
 		[Fact]
 		public void SaveAndLoad_ByIdEmailGuid_RefusesDuplicate()

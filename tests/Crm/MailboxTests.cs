@@ -40,7 +40,7 @@ namespace Tests.Crm
 			return t == null ? 0 : t.Rows.Count;
 		}
 
-		// Job 1: mail read from POP3 and from IMAP into CRM messages: the sender becomes a customer, a reply
+		// Mail read from POP3 and from IMAP into CRM messages: the sender becomes a customer, a reply
 		// joins its thread through "[#id]", attachments go under FilesRoot/crm, and a second run
 		// reads nothing twice; a bounce flags its customer and makes no message.
 		[Theory]
@@ -110,7 +110,7 @@ namespace Tests.Crm
 			return sql.LastId;
 		}
 
-		// Job 4: a new web-form message gets its body from the template service, the sender an
+		// A new web-form message gets its body from the template service, the sender an
 		// auto-reply (mailed and filed in the thread); a mailbox status rule moves the thread.
 		[Fact]
 		public void ProcessNewMessage_WebFormBodyAutoReplyAndStatusRule()
@@ -143,7 +143,7 @@ namespace Tests.Crm
 			Assert.Equal(2, Count("SELECT id FROM SkCRMMessages WHERE mailboxId=" + done));
 		}
 
-		// Job 5: mail sent through a mailbox arrives filled into its template, with the image
+		// Mail sent through a mailbox arrives filled into its template, with the image
 		// embedded and a DKIM signature that the mailbox's public key verifies.
 		[Fact]
 		public void SendEmail_TemplateEmbeddedImageAndDkim()

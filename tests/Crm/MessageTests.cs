@@ -12,7 +12,7 @@ namespace Tests.Crm
 {
 	public class MessageTests
 	{
-		// Job 3: a message body cleaned for display. Message's constructor loads the thread status
+		// A message body cleaned for display. Message's constructor loads the thread status
 		// from the database, so the message is made without running it; PrepareBodyHtml uses no
 		// database once the embedded attachments' files are known.
 		[Fact]
@@ -65,7 +65,7 @@ namespace Tests.Crm
 			return Path.Combine(folder, name);
 		}
 
-		// Job 2: a message saved with its recipients, attachments and form fields loads back whole;
+		// A message saved with its recipients, attachments and form fields loads back whole;
 		// moving a reply moves its thread, deleting the thread hides both.
 		[Fact]
 		public void SaveLoadMoveDelete_KeepsThreadTogether()

@@ -10,7 +10,7 @@ namespace Tests.Crm
 {
 	public class SupportTests
 	{
-		// Job 8: GenerateRsaKeys gives a PKCS#1 private key and an OpenSSL public key of one pair.
+		// GenerateRsaKeys gives a PKCS#1 private key and an OpenSSL public key of one pair.
 		[Fact]
 		public void GenerateRsaKeys_GivesMatchingPemPair()
 		{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Example
 {
-	// Job 6: a page that registers a .less and a .js file.
+	// A page that registers a .less and a .js file.
 	public class BundleTests : OnExampleSite
 	{
 		public BundleTests(ExampleFixture site) : base(site) { }

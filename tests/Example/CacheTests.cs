@@ -16,7 +16,7 @@ namespace Tests.Example
 			return (string)Cache.LoadQuery("SELECT name FROM SkUniforms WHERE keyword='" + keyword + "'", "uniforms").Rows[0][0];
 		}
 
-		// Job 7: a cached query is read again from the database only after its category is dropped.
+		// A cached query is read again from the database only after its category is dropped.
 		[Fact]
 		public void DroppedCategory_NextReadGoesToDatabase()
 		{
@@ -81,7 +81,7 @@ namespace Tests.Example
 	{
 		public RegistryTests(ExampleFixture site) : base(site) { }
 
-		// Job 8: values under a path, globally and per user.
+		// Values under a path, globally and per user.
 		[Fact]
 		public void SavedValues_ReadBackPerUser()
 		{

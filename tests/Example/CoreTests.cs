@@ -10,7 +10,7 @@ namespace Tests.Example
 	{
 		public CoreTests(ExampleFixture site) : base(site) { }
 
-		// Job 1: WebPage.OnInit -> Core.Initialize finds the site by the host's alias.
+		// WebPage.OnInit -> Core.Initialize finds the site by the host's alias.
 		[Fact]
 		public void Page_ShowsSeededSiteLanguageAndTranslation()
 		{
@@ -31,7 +31,7 @@ namespace Tests.Example
 			Assert.Equal("No alias found for this url. (http://unknown.test:18091/Default.aspx)", ex.Message);
 		}
 
-		// Job 2: the page loads site.config (the parent's, then the site's own) and records the
+		// The page loads site.config (the parent's, then the site's own) and records the
 		// application, a frontend of the seeded alias 1.
 		[Fact]
 		public void Page_RecordsApplication_SiteConfigLoaded()
@@ -49,7 +49,7 @@ namespace Tests.Example
 			Assert.Equal("en-GB", Common.GetSetting("Culture"));
 		}
 
-		// Job 3: sites, languages, users and uniforms from the database.
+		// Sites, languages, users and uniforms from the database.
 		[Fact]
 		public void Lookups_ReadSitesLanguagesUsersUniforms()
 		{
@@ -86,7 +86,7 @@ namespace Tests.Example
 			Assert.Equal(0, Core.GetUniformId("none"));
 		}
 
-		// Job 4: a text path and free text.
+		// A text path and free text.
 		[Fact]
 		public void Translate_MissingPathWarnsAndMarks()
 		{
@@ -113,7 +113,7 @@ namespace Tests.Example
 			Assert.Throws<Exception>(() => Core.TranslateAuto("", "Total 5", 2, 1));
 		}
 
-		// Job 5: quick edit by the image request (a cookie per host for a year).
+		// Quick edit by the image request (a cookie per host for a year).
 		[Fact]
 		public void QuickeditOn_SetsCookieAndAnswersImage()
 		{

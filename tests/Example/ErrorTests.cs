@@ -14,7 +14,7 @@ namespace Tests.Example
 	{
 		public ErrorTests(ExampleFixture site) : base(site) { }
 
-		// Job 9: a page that throws.
+		// A page that throws.
 		[Fact]
 		public void NotFoundError_ShowsNotFoundPage()
 		{
@@ -37,7 +37,7 @@ namespace Tests.Example
 			Assert.Contains("report", mail.HtmlBody);
 		}
 
-		// Job 10: an HTML mail with an embedded image and an attachment.
+		// An HTML mail with an embedded image and an attachment.
 		[Fact]
 		public void SendHtmlEmail_ArrivesWithImageAndAttachment()
 		{
