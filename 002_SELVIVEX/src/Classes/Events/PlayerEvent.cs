@@ -613,16 +613,16 @@ namespace SELVIVEX.Classes.Events
                 Player pl = Player.Load(id_oseba, team, idMatch, db);
 
                 // Events whose additional event is a normal attack or either fast break are
-                // rebuilt with type 25 (an attack). Goals, 7m and goalkeeper events keep their
+                // rebuilt as PlayerAttack. Goals, 7m and goalkeeper events keep their
                 // stored type (Player.AddGoal marks every goal a normal attack).
                 if (type != (int)Type.Player7m && type != (int)Type.GoalkeeperActive && type != (int)Type.PlayerGoal)
                 {
                     if (dogodek == AdditionalEventType.FastBreakIndividual)
-                        type = 25;
+                        type = (int)Type.PlayerAttack;
                     if (dogodek == AdditionalEventType.FastBreakTeam)
-                        type = 25;
+                        type = (int)Type.PlayerAttack;
                     if (dogodek == AdditionalEventType.NormalAttack)
-                        type = 25;
+                        type = (int)Type.PlayerAttack;
                 }
                 return new PlayerEvent(pl, sec, (Type)type, gol_7m, pos_igr, pos_gol, obramba, id_vratar, dogodek);
             }
