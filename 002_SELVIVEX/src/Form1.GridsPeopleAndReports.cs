@@ -130,7 +130,7 @@ namespace SELVIVEX
 			
 			Form frm = evt.EventDialog();
 			
-			DialogResult dr = frm.ShowDialog();
+			frm.ShowDialog();
 		}
 		
 		void dgv_Events_RowContextMenuStripNeeded(object sender, DataGridViewRowContextMenuStripNeededEventArgs e)
@@ -645,7 +645,7 @@ namespace SELVIVEX
 			PlayerEventAdditional f = new PlayerEventAdditional(new PlayerEvent(
 				player, Globals.Time.SecondsFromStart, aEvent.Type.PlayerAttack, false));
 			
-			DialogResult dr = f.ShowDialog();
+			f.ShowDialog();
 		}
 
 		void zakljuciToolStripMenuItem_Click(object sender, EventArgs e)

@@ -552,7 +552,7 @@ namespace SELVIVEX.Dialogs
             PlayerEventAdditional ShotsStat = new PlayerEventAdditional(Ev);
 
             ShotsStat.setTime(num_Minute.Value, num_Second.Value);
-            DialogResult result = ShotsStat.ShowDialog();
+            ShotsStat.ShowDialog();
         }
 
         private void button1_Click(object sender, EventArgs e)
@@ -566,7 +566,7 @@ namespace SELVIVEX.Dialogs
             ShotsStat.isSecondPopup = true;
             ShotsStat.setTime(num_Minute.Value, num_Second.Value);
 
-            DialogResult result = ShotsStat.ShowDialog();
+            ShotsStat.ShowDialog();
 
         }
 

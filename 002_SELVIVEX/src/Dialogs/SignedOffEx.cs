@@ -96,7 +96,7 @@ namespace SELVIVEX.Dialogs
                 if (result1 == DialogResult.Yes)
                 {
                     Infostat infostat = new Infostat();
-                    DialogResult x = infostat.ShowDialog();
+                    infostat.ShowDialog();
                 }
 
                 this.DialogResult = DialogResult.OK;
