@@ -232,8 +232,6 @@ namespace ValtaVik
         /// </summary>
         public static List<Menu.Row> GetPath(int id)
         {
-            DataTable dt;
-
             // Returns a list of rows making a way to the specified node
             string cacheKey = "MenuPath/" + id;
             Cache.CacheDependencySql dep = new Cache.CacheDependencySql("SELECT getdate()", "menu");
