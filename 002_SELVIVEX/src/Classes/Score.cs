@@ -230,8 +230,7 @@ namespace SELVIVEX.Classes
             set
             {
                 this.endResultGuest = value;
-                string text1 = this.goalsTimeline + "(" + this.endResultHome + "," + this.endResultGuest + "), ";
-                this.goalsTimeline = text1;
+                this.goalsTimeline = this.goalsTimeline + "(" + this.endResultHome + "," + this.endResultGuest + "), ";
             }
         }
 
@@ -244,8 +243,7 @@ namespace SELVIVEX.Classes
             set
             {
                 this.endResultHome = value;
-                string text1 = this.goalsTimeline + "(" + this.endResultHome + "," + this.endResultGuest + "), ";
-                this.goalsTimeline = text1;
+                this.goalsTimeline = this.goalsTimeline + "(" + this.endResultHome + "," + this.endResultGuest + "), ";
             }
         }
 
@@ -257,58 +255,57 @@ namespace SELVIVEX.Classes
         {
             get
             {
-                List<Events.PlayerEvent> list1 = Globals.CurrentMatch.Events.GetGoalEvents();
-                string text1 = "";
-                int num1 = 0;
-                int num2 = 0;
-                int num3 = list1.Count - 1;
-                for (int num4 = 0; num4 <= num3; num4++)
+                List<Events.PlayerEvent> goals = Globals.CurrentMatch.Events.GetGoalEvents();
+                string timeline = "";
+                int home = 0;
+                int guest = 0;
+                for (int i = 0; i <= goals.Count - 1; i++)
                 {
-                    if (list1[num4].Player.Side == Match.TeamSide.Home)
+                    if (goals[i].Player.Side == Match.TeamSide.Home)
                     {
-                        num1++;
+                        home++;
                     }
                     else
                     {
-                        num2++;
+                        guest++;
                     }
-                    string text2 = num1.ToString() + ":" + num2.ToString();
+                    string score = home.ToString() + ":" + guest.ToString();
                     // Every goal raises home plus guest by one, so each running score occurs at
                     // most once, and at most one entry per period is marked. The half-time check
                     // comes first and wins. If no goals follow half time, that entry keeps single
                     // parentheses. For example, goals home, home, guest with half time 1:0 and end
                     // 2:1 give "(1:0), 2:0, ((2:1))". A 0:0 half time marks nothing, because the
                     // first entry is already 1:0 or 0:1.
-                    if ((num1 == this.halfTimeHome) && (num2 == this.halfTimeGuest))
+                    if ((home == this.halfTimeHome) && (guest == this.halfTimeGuest))
                     {
-                        text2 = "(" + text2 + ")";
+                        score = "(" + score + ")";
                     }
-                    else if ((num1 == this.secondHalfTimeHome) && (num2 == this.secondHalfTimeGuest))
+                    else if ((home == this.secondHalfTimeHome) && (guest == this.secondHalfTimeGuest))
                     {
-                        text2 = "((" + text2 + "))";
+                        score = "((" + score + "))";
                     }
-                    else if ((num1 == this.overtime1Home) && (num2 == this.overtime1Guest))
+                    else if ((home == this.overtime1Home) && (guest == this.overtime1Guest))
                     {
-                        text2 = "((" + text2 + "))";
+                        score = "((" + score + "))";
                     }
-                    else if ((num1 == this.overtime2Home) && (num2 == this.overtime2Guest))
+                    else if ((home == this.overtime2Home) && (guest == this.overtime2Guest))
                     {
-                        text2 = "((" + text2 + "))";
+                        score = "((" + score + "))";
                     }
-                    else if ((num1 == this.penaltiesHome) && (num2 == this.penaltiesGuest))
+                    else if ((home == this.penaltiesHome) && (guest == this.penaltiesGuest))
                     {
-                        text2 = "((" + text2 + "))";
+                        score = "((" + score + "))";
                     }
-                    if (text1 != "")
+                    if (timeline != "")
                     {
-                        text1 = text1 + ", " + text2;
+                        timeline = timeline + ", " + score;
                     }
                     else
                     {
-                        text1 = text2;
+                        timeline = score;
                     }
                 }
-                return text1;
+                return timeline;
             }
         }
 

@@ -72,13 +72,13 @@ namespace SELVIVEX.Dialogs
 
         private void btn_New_Click(object sender, EventArgs e)
         {
-            OfficialNew new2 = new OfficialNew(this.OfficialType, this.TeamSide);
-            DialogResult result = new2.ShowDialog();
+            OfficialNew officialNew = new OfficialNew(this.OfficialType, this.TeamSide);
+            DialogResult result = officialNew.ShowDialog();
             if (result == DialogResult.OK)
             {
                 // Rebinding brings in the official just created so that it can be selected.
                 this.cbox_Official.DataSource = Globals.CurrentMatch.GetOfficials(this.OfficialType);
-                this.cbox_Official.SelectedIndex = Globals.IndexInComboBox(this.cbox_Official, new2.IdOfficial);
+                this.cbox_Official.SelectedIndex = Globals.IndexInComboBox(this.cbox_Official, officialNew.IdOfficial);
             }
         }
 
