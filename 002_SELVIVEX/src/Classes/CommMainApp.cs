@@ -35,70 +35,70 @@ namespace SELVIVEX.Classes
                         {
                             try
                             {
-                            NetworkStream ns = tcpClient.GetStream();
-                            StreamReader sr = new StreamReader(ns);
-                            string json = sr.ReadToEnd();
-                            if (PeerServer == "")
-                                PeerServer = ((IPEndPoint)tcpClient.Client.RemoteEndPoint).Address.ToString();
-                            JObject obj = JObject.Parse(json);
+                                NetworkStream ns = tcpClient.GetStream();
+                                StreamReader sr = new StreamReader(ns);
+                                string json = sr.ReadToEnd();
+                                if (PeerServer == "")
+                                    PeerServer = ((IPEndPoint)tcpClient.Client.RemoteEndPoint).Address.ToString();
+                                JObject obj = JObject.Parse(json);
 
-                            int cmdCnt = Common.CheckNum(obj["cmdCnt"],0);
-                            int matchId = Common.CheckNum(obj["matchId"], 0);
-                            string cmd = obj["cmd"].ToString();
+                                int cmdCnt = Common.CheckNum(obj["cmdCnt"],0);
+                                int matchId = Common.CheckNum(obj["matchId"], 0);
+                                string cmd = obj["cmd"].ToString();
 
-                            if (Globals.CurrentMatch == null)
-                            {
-                                SendToPeer("wait");
-                            }
-                            else
-                            { 
-                                if (cmd == "init")
+                                if (Globals.CurrentMatch == null)
                                 {
-                                    Globals.PeerConnected = true;
-                                    PeerCmdCounter = cmdCnt;
-                                    ProcessInit(obj, tcpClient);
+                                    SendToPeer("wait");
                                 }
                                 else
-                                {
-                                    if (Globals.Statistic == null)
+                                { 
+                                    if (cmd == "init")
                                     {
-                                        SendToPeer("restart");
+                                        Globals.PeerConnected = true;
+                                        PeerCmdCounter = cmdCnt;
+                                        ProcessInit(obj, tcpClient);
                                     }
                                     else
                                     {
-                                        if (matchId != Globals.CurrentMatch.Id)
+                                        if (Globals.Statistic == null)
                                         {
                                             SendToPeer("restart");
                                         }
                                         else
                                         {
-                                            if (cmd == "eventUpdate")
+                                            if (matchId != Globals.CurrentMatch.Id)
                                             {
-                                                ProcessEvent(obj, EventAction.Update);
-                                                SendEventUpdate((JObject)obj["body"]);
+                                                SendToPeer("restart");
                                             }
-                                            else if (cmd == "eventNew")
+                                            else
                                             {
-                                                int newEventId = ProcessEvent(obj, EventAction.Add);
-                                                SELVIVEX.Classes.Events.iEvent newEvent = Globals.CurrentMatch.Events.Find(newEventId);
-                                                SendEventNew(newEvent);
-                                            }
-                                            else if (cmd == "eventDelete")
-                                            {
-                                                ProcessEvent(obj, EventAction.Delete);
-                                            }
-                                            else if (cmd == "msg")
-                                            {
-                                                ProcessMsg(obj);
-                                            }
-                                            else if (cmd == "ping")
-                                            {
-                                                ProcessPing(obj);
+                                                if (cmd == "eventUpdate")
+                                                {
+                                                    ProcessEvent(obj, EventAction.Update);
+                                                    SendEventUpdate((JObject)obj["body"]);
+                                                }
+                                                else if (cmd == "eventNew")
+                                                {
+                                                    int newEventId = ProcessEvent(obj, EventAction.Add);
+                                                    SELVIVEX.Classes.Events.iEvent newEvent = Globals.CurrentMatch.Events.Find(newEventId);
+                                                    SendEventNew(newEvent);
+                                                }
+                                                else if (cmd == "eventDelete")
+                                                {
+                                                    ProcessEvent(obj, EventAction.Delete);
+                                                }
+                                                else if (cmd == "msg")
+                                                {
+                                                    ProcessMsg(obj);
+                                                }
+                                                else if (cmd == "ping")
+                                                {
+                                                    ProcessPing(obj);
+                                                }
                                             }
                                         }
                                     }
                                 }
-                            }
                             }
                             catch (Exception)
                             {

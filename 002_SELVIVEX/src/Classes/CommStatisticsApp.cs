@@ -36,79 +36,79 @@ namespace SELVIVEX.Classes
                         {
                             try
                             {
-                            // Get a stream object for reading and writing
-                            NetworkStream stream = client.GetStream();
+                                // Get a stream object for reading and writing
+                                NetworkStream stream = client.GetStream();
 
-                            StreamReader reader = new StreamReader(stream);
-                            String msg = reader.ReadToEnd();
+                                StreamReader reader = new StreamReader(stream);
+                                String msg = reader.ReadToEnd();
 
-                            JObject obj = JObject.Parse(msg);
+                                JObject obj = JObject.Parse(msg);
 
-                            int cmdCnt = Common.CheckNum(obj["cmdCnt"]);
-                            int matchId = Common.CheckNum(obj["matchId"]);
-                            string cmd = obj["cmd"].ToString();
+                                int cmdCnt = Common.CheckNum(obj["cmdCnt"]);
+                                int matchId = Common.CheckNum(obj["matchId"]);
+                                string cmd = obj["cmd"].ToString();
 
-                            // Peer asked for a restart, so request a fresh init
-                            if (cmd == "restart")
-                            {
-                                CommStatisticsApp.PeerCmdCounter = cmdCnt;
-                                CommStatisticsApp.ProcessStart();
-                            }
+                                // Peer asked for a restart, so request a fresh init
+                                if (cmd == "restart")
+                                {
+                                    CommStatisticsApp.PeerCmdCounter = cmdCnt;
+                                    CommStatisticsApp.ProcessStart();
+                                }
 
-                            else if (cmd == "wait")
-                            {
-                                Globals.PeerConnected = false;
-                                Program.formStatistics.DisplayMainPannel();
-                                MessageBox.Show("Prosim, poskušajte malo kasneje, zapisovalec še nima pripravljene tekme.");
-                            }
+                                else if (cmd == "wait")
+                                {
+                                    Globals.PeerConnected = false;
+                                    Program.formStatistics.DisplayMainPannel();
+                                    MessageBox.Show("Prosim, poskušajte malo kasneje, zapisovalec še nima pripravljene tekme.");
+                                }
 
-                            else if (cmd == "init")
-                            {
-                                Globals.PeerConnected = true;
+                                else if (cmd == "init")
+                                {
+                                    Globals.PeerConnected = true;
 
-                                Program.formStatistics.DisplayMainPannel();
+                                    Program.formStatistics.DisplayMainPannel();
 
-                                CommStatisticsApp.PeerCmdCounter = cmdCnt;
-                                CommStatisticsApp.ProcessInit(obj);
-                            }
+                                    CommStatisticsApp.PeerCmdCounter = cmdCnt;
+                                    CommStatisticsApp.ProcessInit(obj);
+                                }
 
-                            else if (Globals.CurrentMatch == null && Globals.PeerConnected)
-                            {
-                                CommStatisticsApp.ProcessStart();
-                            }
-
-                            else if (Globals.PeerConnected)
-                            {
-                                if (matchId != Globals.CurrentMatch.Id)
+                                else if (Globals.CurrentMatch == null && Globals.PeerConnected)
                                 {
                                     CommStatisticsApp.ProcessStart();
                                 }
 
-                                else if (cmd == "tick")
+                                else if (Globals.PeerConnected)
                                 {
-                                    if (Globals.PeerConnected)
+                                    if (matchId != Globals.CurrentMatch.Id)
                                     {
-                                        CommStatisticsApp.ProcessTick(obj);
+                                        CommStatisticsApp.ProcessStart();
                                     }
 
+                                    else if (cmd == "tick")
+                                    {
+                                        if (Globals.PeerConnected)
+                                        {
+                                            CommStatisticsApp.ProcessTick(obj);
+                                        }
+
+                                    }
+                                    else if (cmd == "eventUpdate")
+                                    {
+                                        CommStatisticsApp.ProcessEvent(obj, EventAction.Update);
+                                    }
+                                    else if (cmd == "eventNew")
+                                    {
+                                        CommStatisticsApp.ProcessEvent(obj, EventAction.Add);
+                                    }
+                                    else if (cmd == "eventDelete")
+                                    {
+                                        CommStatisticsApp.ProcessEvent(obj, EventAction.Delete);
+                                    }
+                                    else if (cmd == "msg")
+                                    {
+                                        CommStatisticsApp.ProcessMsg(obj);
+                                    }
                                 }
-                                else if (cmd == "eventUpdate")
-                                {
-                                    CommStatisticsApp.ProcessEvent(obj, EventAction.Update);
-                                }
-                                else if (cmd == "eventNew")
-                                {
-                                    CommStatisticsApp.ProcessEvent(obj, EventAction.Add);
-                                }
-                                else if (cmd == "eventDelete")
-                                {
-                                    CommStatisticsApp.ProcessEvent(obj, EventAction.Delete);
-                                }
-                                else if (cmd == "msg")
-                                {
-                                    CommStatisticsApp.ProcessMsg(obj);
-                                }
-                            }
                             }
                             catch (Exception)
                             {
