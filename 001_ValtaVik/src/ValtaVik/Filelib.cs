@@ -193,7 +193,6 @@ namespace ValtaVik
 							try
 							{
 								sql.ExecuteQuery(query, false);
-								Cache.DropSqlCacheCategory("filelib");
 							}
 							catch (Exception e)
 							{
@@ -231,7 +230,6 @@ namespace ValtaVik
 					try
 					{
 						sql.ExecuteQuery(query, false);
-						Cache.DropSqlCacheCategory("filelib");
 					}
 					catch (Exception e)
 					{
@@ -533,8 +531,12 @@ namespace ValtaVik
 
 						}
 
+						// The source's rows are gone, so cached lookups of them are dropped.
 						if (DeleteFolderRecursive(sql, id, ref error))
+						{
+							Cache.DropSqlCacheCategory("filelib");
 							return true;
+						}
 						else return false;
 					}
 					else return false;
