@@ -39,6 +39,10 @@ namespace Tests.Content
 			Assert.Equal(home, Menu.GetMenuData(a, false).ParentId);
 			Assert.Equal(new[] { home, a, a1 }, Menu.GetPath(a1).Select(r => r.Id));
 			Assert.Equal("Home > A > A1", Menu.GetPathAsString(a1, " > "));
+			// A page under a soft-deleted ancestor has no path.
+			Db().ExecuteQuery("UPDATE SkMenu SET active=0 WHERE id=" + a);
+			Menu.DropCache();
+			Assert.Empty(Menu.GetPath(a1));
 		}
 
 		[Fact]
@@ -130,6 +134,10 @@ namespace Tests.Content
 
 			Menu.DeleteRecursive(top, false);
 			Assert.Equal(new object[] { true, false, true }, new[] { Field("active", top), Field("active", plain), Field("active", sticky) });
+			// A sticky grandchild keeps its whole branch.
+			int other = Page(14, 0, "Other", "", 3), mid = Page(14, other, "Mid", "", 1), deep = Page(14, mid, "Deep", "", 1, sticky: true);
+			Menu.DeleteRecursive(other, false);
+			Assert.Equal(new object[] { true, true }, new[] { Field("active", other), Field("active", mid) });
 			Menu.DeleteRecursive(copy, false);
 			Assert.Equal(0, Db().LoadQuery("SELECT COUNT(*) FROM SkMenu WHERE active=1 AND siteId=15").Rows[0][0]);
 		}

@@ -227,8 +227,8 @@ namespace ValtaVik
 
         /// <summary>
         /// Follows parentId links upward and reverses the list, so the root comes first. For
-        /// example, page 7 under 3 under 1 gives [1, 3, 7]. The result is empty when the page is
-        /// missing or inactive.
+        /// example, page 7 under 3 under 1 gives [1, 3, 7]. The result is empty when the page or one
+        /// of its ancestors is missing or inactive.
         /// </summary>
         public static List<Menu.Row> GetPath(int id)
         {
@@ -246,11 +246,10 @@ namespace ValtaVik
             if (row != null)
             {
                 list.Add(row);
-                // Relies on every ancestor being active and the parent chain ending at a page with
-                // no parent.
                 while (row.ParentId > 0)
                 {
                     row = GetMenuData(row.ParentId, false);
+                    if (row == null) { list.Clear(); break; }
                     list.Add(row);
                 }
             }
@@ -407,9 +406,10 @@ namespace ValtaVik
 
         /// <summary>
         /// Deletion is soft: pages are only marked active=0. Children are handled before their
-        /// parent.
+        /// parent, and a page with a surviving (sticky) descendant stays. Returns whether the page
+        /// was deleted.
         /// </summary>
-        public static void DeleteRecursive(Sql sql, int siteId, int id, bool deleteSticky)
+        public static bool DeleteRecursive(Sql sql, int siteId, int id, bool deleteSticky)
         {
             bool deleteParent = true;
             // First delete all children
@@ -418,13 +418,14 @@ namespace ValtaVik
             {
                 for (int i = 0; i <= children.Count - 1; i++)
                 {
-                    if (!children[i].Sticky || deleteSticky) DeleteRecursive(sql, siteId, children[i].Id, deleteSticky);
+                    if (!children[i].Sticky || deleteSticky) { if (!DeleteRecursive(sql, siteId, children[i].Id, deleteSticky)) deleteParent = false; }
                     else deleteParent = false;
                 }
             }
 
             // And only now, the parent
             if (deleteParent) sql.ExecuteQuery("UPDATE SkMenu SET active=0 WHERE id=" + id, false);
+            return deleteParent;
         }
 
         public static int FindFirstSettingsTag(Sql sql, int startNode, string tag, bool skipFirstNode, bool emptyToo)
