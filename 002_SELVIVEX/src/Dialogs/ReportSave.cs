@@ -1384,14 +1384,14 @@ namespace SELVIVEX.Dialogs
 			        path = Globals.MatchesPath + Globals.CurrentMatch.Id + @"\" + title + ".pdf";
 		        }
 		        
-		        fs = new FileStream(path, FileMode.Create);
-		        // CancellationPending is checked only after the conversion. A cancelled run still
-		        // creates or truncates the file and leaves it empty.
+		        // CancellationPending is checked only after the conversion. A cancelled run leaves
+		        // an earlier file as it was.
 		        if( ! this.backgroundWorker1.CancellationPending)
 		        {
+			        fs = new FileStream(path, FileMode.Create);
 			        fs.Write(output, 0, output.Length);
+			        fs.Close();
 		        }
-				fs.Close();
 		        
 	        }
 	        catch (Exception)
