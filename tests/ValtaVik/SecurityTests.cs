@@ -10,10 +10,12 @@ namespace Tests.ValtaVik
 		{
 			Security security = new Security();
 			string hash = security.CreatePasswordHash("Geslo 123");
-			Assert.Equal(42, hash.Length);
+			Assert.StartsWith("pbkdf2$100000$", hash);
 			Assert.True(security.ComparePasswordHash(hash, "Geslo 123"));
 			Assert.False(security.ComparePasswordHash(hash, "geslo 123"));
 			Assert.NotEqual(hash, security.CreatePasswordHash("Geslo 123"));
+			// A salted MD5 hash stored before still signs in.
+			Assert.True(security.ComparePasswordHash("abcde" + Common.Md5Hash("abcdeGeslo 123fghij") + "fghij", "Geslo 123"));
 		}
 
 		[Theory]
