@@ -35,14 +35,17 @@ namespace Tests.Selvivex
 			}
 		}
 
-		/// <summary>The first shown window whose name is exactly name; waits up to 30 s.</summary>
-		static string Window(string name)
+		/// <summary>
+		/// The first window whose name is exactly name, shown unless onlyVisible is false; waits
+		/// up to 30 s.
+		/// </summary>
+		static string Window(string name, bool onlyVisible = true)
 		{
 			DateTime end = DateTime.Now.AddSeconds(30);
 			string id = "";
 			while (id.Length == 0 && DateTime.Now < end) {
 				Thread.Sleep(50);
-				id = Xdo("search --onlyvisible --name \"^" + name + "$\"").Split('\n')[0];
+				id = Xdo("search " + (onlyVisible ? "--onlyvisible " : "") + "--name \"^" + name + "$\"").Split('\n')[0];
 			}
 			Assert.True(id.Length > 0, "no window " + name);
 			return id;
@@ -92,7 +95,7 @@ namespace Tests.Selvivex
 		public void MainApp_AsksForActivation_AndEndsWhenCancelled()
 		{
 			Start("");
-			Window("Nalagam ...");
+			Window("Nalagam ...", false); // the splash, shown for under a second, is hidden but kept
 			Window("Aktivacija programa");
 			Click("Prekli.*"); // Prekliči
 			Window("Aktivacija neuspe.*");
